@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lorrorio.GMF.Flow;
 using Lorrorio.Core;
-using DG.Tweening;
 
 public class GameHud : Menu
 {

@@ -306,6 +306,7 @@ public class MenuGameModes : Menu
 		gc.Resumed = resumed;
 		gc.Endless = resumed ? gip.Endless : wantToSetResumed;
 		gc.UsedKeepPlaying = resumed ? gip.UsedKeepPlaying : false;
+		gc.UsedKeepPlayingAmount = resumed ? gip.UsedKeepPlayingAmount : 0;
 		gc.Score = resumed ? gip.Score : 0;
 		// New endless games start with 99 laps, others with the start laps of the player's XP
 		// level; bonus laps add on in both cases, e.g. 5 start laps plus 2 bonus gives 7.

@@ -185,6 +185,7 @@ public class MenuMain : Menu
 	{
 		// One frame is waited so the popup opens after the menu has finished showing.
 		yield return new WaitForFrames(1);
+		FlowManager.Instance.ShowPopup(FlowManager.Instance.PopupOfferIAP);
 	}
 
 	IEnumerator ShowPopupMust()

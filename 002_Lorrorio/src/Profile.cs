@@ -1,6 +1,59 @@
 using Lorrorio.GMF.Persistence.Saves;
 using System;
 using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds the player's ProfileData: loaded and migrated at awake, saved locally as JSON.
+/// </summary>
+public class Profile : IndestructibleSingletonBehaviour<Profile>
+{
+	private const string _saveName = "profile.json";
+
+	public ProfileData Data { get; private set; }
+
+	/// <summary>
+	/// True when no save was found at start, so this session began with a fresh ProfileData.
+	/// </summary>
+	public bool IsNew { get; private set; }
+
+	protected override void OnSingletonAwake()
+	{
+		Data = new ProfileData();
+		IsNew = !LocalSave.Exists(_saveName);
+
+		if (!IsNew)
+		{
+			string json = LocalSave.Read(_saveName);
+			JsonUtility.FromJsonOverwrite(json, Data);
+			ProfileMigrationManager.UpdateSave(Data, json);
+
+			SystemEvents.TriggerOnLoadProfile(json);
+		}
+
+		SystemEvents.TriggerOnProfileDataChange();
+	}
+
+	public void SaveLocal()
+	{
+		string json = JsonUtility.ToJson(Data);
+		LocalSave.Write(_saveName, json);
+
+		SystemEvents.TriggerOnSaveProfile(json);
+		SystemEvents.TriggerOnProfileDataChange();
+	}
+
+	/// <summary>
+	/// The app can be closed from the background without warning, so going there saves.
+	/// </summary>
+	private void OnApplicationPause(bool paused)
+	{
+		if (paused)
+		{
+			SaveLocal();
+		}
+	}
+}
 
 /// <summary>
 /// Serialized profile root. A fresh instance is already at SaveVersion 4 with only Normal mode,

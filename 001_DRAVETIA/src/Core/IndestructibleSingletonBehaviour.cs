@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace DRAVETIA.Core
+{
+	/// <summary>
+	/// A singleton that survives scene loads.
+	/// </summary>
+	public class IndestructibleSingletonBehaviour<T> : SingletonBehaviour<T> where T : MonoBehaviour
+	{
+		protected virtual void Awake()
+		{
+			DontDestroyOnLoad(gameObject);
+		}
+	}
+}

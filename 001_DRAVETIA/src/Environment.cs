@@ -1,0 +1,8 @@
+namespace DRAVETIA
+{
+	public enum Environment
+	{
+		Sandbox,
+		Production
+	}
+}

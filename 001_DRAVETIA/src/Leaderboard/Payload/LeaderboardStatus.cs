@@ -1,0 +1,8 @@
+namespace DRAVETIA.Leaderboard.Payload
+{
+	public enum LeaderboardStatus
+	{
+		Disable,
+		Enable
+	}
+}

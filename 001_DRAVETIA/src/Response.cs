@@ -1,0 +1,13 @@
+namespace DRAVETIA
+{
+	/// <summary>
+	/// A backend reply: Code is the HTTP status (0 when no reply came), Error is set when it failed.
+	/// </summary>
+	public class Response<T>
+	{
+		public int Code { get; set; }
+		public T Data { get; set; }
+		public string Error { get; set; }
+		public bool IsError { get { return Error != null; } }
+	}
+}

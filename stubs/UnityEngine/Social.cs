@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine: Social and UnityEngine.SocialPlatforms (the platform is set by a plug-in).
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface ILocalUser
+	{
+		bool authenticated { get; }
+		string userName { get; }
+		string id { get; }
+		void Authenticate(Action<bool> callback);
+	}
+
+	public interface IScore
+	{
+		string leaderboardID { get; }
+		long value { get; }
+		string formattedValue { get; }
+		string userID { get; }
+		int rank { get; }
+		DateTime date { get; }
+	}
+
+	public interface IAchievement
+	{
+		string id { get; }
+		double percentCompleted { get; }
+		bool completed { get; }
+		DateTime lastReportedDate { get; }
+	}
+
+	public enum TimeScope { Today, Week, AllTime }
+
+	public interface ISocialPlatform
+	{
+		ILocalUser localUser { get; }
+		void ReportScore(long score, string board, Action<bool> callback);
+		void LoadScores(string leaderboardID, Action<IScore[]> callback);
+		void ReportProgress(string achievementID, double progress, Action<bool> callback);
+		void LoadAchievements(Action<IAchievement[]> callback);
+		void ShowLeaderboardUI();
+	}
+}
+
+namespace UnityEngine
+{
+	public static class Social
+	{
+		public static ISocialPlatform Active { get; set; }
+		public static ILocalUser localUser => Active.localUser;
+		public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
+		public static void LoadScores(string leaderboardID, Action<IScore[]> callback) => Active.LoadScores(leaderboardID, callback);
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => Active.ReportProgress(achievementID, progress, callback);
+		public static void LoadAchievements(Action<IAchievement[]> callback) => Active.LoadAchievements(callback);
+		public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
+		/// <summary>Back to no platform (a fresh application).</summary>
+		public static void Reset() => Active = null;
+	}
+}
