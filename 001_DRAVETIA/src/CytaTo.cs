@@ -17,6 +17,7 @@ namespace DRAVETIA
 	public class CytaTo : Core.IndestructibleSingletonBehaviour<CytaTo>
 	{
 		private const string UserIdKey = "CytaToUserId";
+		private const string SettingsKey = "CytaToSettings";
 		private static readonly HttpClient _http = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
 		private Settings _settings = new Settings();
@@ -33,10 +34,17 @@ namespace DRAVETIA
 		{
 			_url = System.Environment.GetEnvironmentVariable("CYTATO_SERVER_URL");
 			Logger.Log(Logger.Level.Info, string.Format("start ({0}), backend {1} in place of {2}", environment, _url ?? "none", url));
+			// The settings fetched last time apply from the start, until this session's arrive.
+			if (PlayerPrefs.HasKey(SettingsKey))
+				_settings.Load(Json.Deserialize(PlayerPrefs.GetString(SettingsKey)) as IDictionary<string, object>, false);
 			StartCoroutine(Send("GET", "settings", null, response => {
 				IDictionary<string, object> remote = response.Data as IDictionary<string, object>;
 				if (!response.IsError && remote != null)
-					_settings.Load(remote);
+				{
+					PlayerPrefs.SetString(SettingsKey, Json.Serialize(remote));
+					PlayerPrefs.Save();
+					_settings.Load(remote, true);
+				}
 			}));
 			StartCoroutine(UploadEvents());
 		}

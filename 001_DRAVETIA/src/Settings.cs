@@ -37,12 +37,12 @@ namespace DRAVETIA
 			return VersionStatus.UP_TO_DATE;
 		}
 
-		internal void Load(IDictionary<string, object> remote)
+		internal void Load(IDictionary<string, object> remote, bool loaded)
 		{
 			Game = remote.GetValueOrDefault("Game", Game);
 			VersionShouldMin = remote.GetValueOrDefault("VersionShouldMin", VersionShouldMin);
 			VersionMustMin = remote.GetValueOrDefault("VersionMustMin", VersionMustMin);
-			if (OnSettingsLoaded != null)
+			if (loaded && OnSettingsLoaded != null)
 				OnSettingsLoaded();
 		}
 
