@@ -69,6 +69,7 @@ public class Game : MonoBehaviour
 		FlowManager.Instance.SwitchMenu(FlowManager.Instance.GameHud);
 
 		GameEvents.TriggerOnGameStart(gc);
+		UpdateGameInProgress(true);
 
 		StartCoroutine(FillCR());
 	}

@@ -1,12 +1,12 @@
+using Lorrorio.GMF.Flow;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Shows the level an XP total reaches (one-based) and the progress towards the next level.
 /// </summary>
 public class UIXPIndicator : MonoBehaviour
 {
-	[SerializeField] private Text _level;
+	[SerializeField] private FlowLocalizedText _level;
 	[SerializeField] private ProgressBar _progress;
 
 	public void Setup(int xp)
@@ -21,7 +21,7 @@ public class UIXPIndicator : MonoBehaviour
 		int from = xpData.GetXpAtLevel(level);
 		int to = xpData.GetXpAtLevel(level + 1);
 
-		_level.text = "txt_level".Localize(level + 1);
+		_level.SetTextKey("txt_level", level + 1);
 		// The last level has nowhere to go, so its bar stays full.
 		_progress.SetValue01(to > from ? (float)(xp - from) / (to - from) : 1f, false);
 	}

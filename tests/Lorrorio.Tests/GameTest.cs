@@ -203,5 +203,13 @@ namespace Tests
 		}
 
 		protected static ProgressMonitor Monitor => Find<ProgressMonitor>();
+
+		/// <summary>
+		/// Quits the running game from the pause popup, which leads to the results.
+		/// </summary>
+		protected void QuitGame()
+		{
+			Do("call GameHud.GoToPause", "wait 0.5", "call PopupPause.QuitGame", "wait 1");
+		}
 	}
 }
