@@ -182,11 +182,16 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Taps at once, so the launcher, still near its start above the board, aims at the top border slot.
+		/// Taps as soon as input is free, so the launcher, still near its start above the board, aims at
+		/// the top border slot; returns when the launcher is done with that ball, merges and rewind included.
 		/// </summary>
-		protected void Shoot(float settle = 2f)
+		protected void Shoot()
 		{
-			Do("tap", "wait " + settle);
+			bool over = false;
+			GameEvents.OnLauncherOver += () => over = true;
+			WaitFor(() => Find<GameHud>().UIState.IsShown && !UIManager.IsBlocked, 5f);
+			Do("tap");
+			WaitFor(() => over, 10f);
 		}
 
 		protected static int[] Board() => Find<Grid>().Slots.Select(s => s.Ball != null ? s.Ball.Data.Points : 0).ToArray();
