@@ -37,8 +37,9 @@ public abstract class Popup : BaseUI
 
     private void Update()
     {
-        // Only the top popup reacts, so one Escape press closes one popup.
-        if (Input.GetKeyUp(KeyCode.Escape) && FlowManager.Instance.IsCurrentPopup(this))
+        // Only the top popup reacts, so one Escape press closes one popup; a popup the same press has
+        // just opened is not shown yet and stays.
+        if (Input.GetKeyUp(KeyCode.Escape) && FlowManager.Instance.IsCurrentPopup(this) && UIState.IsShown)
         {
             FlowManager.Instance.HidePopup();
         }
