@@ -271,6 +271,17 @@ public class Game : MonoBehaviour
 		_grid.Cleanup();
 		_launcher.Cleanup();
 
+		StartCoroutine(ResultsCR(gr));
+	}
+
+	/// <summary>
+	/// Waits a frame, so a popup closing as the game ends (quit from pause) does not take the results'
+	/// own popups with it.
+	/// </summary>
+	private IEnumerator ResultsCR(GameResults gr)
+	{
+		yield return null;
+
 		FlowManager.Instance.MenuResults.Setup(_gc, gr);
 		FlowManager.Instance.SwitchMenu(FlowManager.Instance.MenuResults);
 	}
