@@ -104,8 +104,11 @@ namespace DRAVETIA
 		internal IEnumerator Send(string method, string path, object body, Action<Response<object>> done)
 		{
 			Task<Response<object>> task = SendAsync(method, path, body);
-			while (!task.IsCompleted)
+			// At least one frame, so a reply is always handled in the player loop, never inside the call
+			// that sent the request.
+			do
 				yield return null;
+			while (!task.IsCompleted);
 			Response<object> response = task.Result;
 			if (response.IsError)
 				Logger.Log(Logger.Level.Warning, string.Format("{0} {1} failed: {2}", method, path, response.Error));

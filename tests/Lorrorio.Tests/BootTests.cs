@@ -14,7 +14,6 @@ namespace Tests
 		[Fact]
 		public void BootStartsEverySdkAndAFirstGame()
 		{
-			EngineHost.SetDataPath(SaveFolder);
 			Graphics.activeTier = GraphicsTier.Tier1;
 			LocalSettings.Language = SystemLanguage.French;
 			Launch();

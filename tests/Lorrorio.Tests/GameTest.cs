@@ -30,6 +30,7 @@ namespace Tests
 		protected GameTest()
 		{
 			Directory.CreateDirectory(SaveFolder);
+			EngineHost.SetDataPath(SaveFolder);
 			Console.SetOut(Output);
 			Player = new Player(Output);
 			System.Environment.SetEnvironmentVariable("CYTATO_SERVER_URL", Server.Url);
@@ -57,7 +58,6 @@ namespace Tests
 		/// </summary>
 		protected void Launch()
 		{
-			EngineHost.SetDataPath(SaveFolder);
 			SceneBuilder.Load(Data);
 			Do("wait 1");
 		}
