@@ -32,12 +32,14 @@ public class Game : MonoBehaviour
 	private void OnEnable()
 	{
 		GameEvents.OnLauncherOver += OnLauncherOver;
+		GameEvents.OnLauncherReady += OnLauncherReady;
 		GameEvents.OnGameSkip += OnGameSkip;
 	}
 
 	private void OnDisable()
 	{
 		GameEvents.OnLauncherOver -= OnLauncherOver;
+		GameEvents.OnLauncherReady -= OnLauncherReady;
 		GameEvents.OnGameSkip -= OnGameSkip;
 	}
 
@@ -135,6 +137,17 @@ public class Game : MonoBehaviour
 			RoundLost();
 		}
 		else
+		{
+			UpdateGameInProgress(true);
+		}
+	}
+
+	/// <summary>
+	/// The launcher holds its next ball only after a launch is over, so the game is saved again then.
+	/// </summary>
+	private void OnLauncherReady()
+	{
+		if (_playing)
 		{
 			UpdateGameInProgress(true);
 		}

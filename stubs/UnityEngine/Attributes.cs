@@ -4,29 +4,20 @@ using System;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		internal readonly Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class CreateAssetMenuAttribute : Attribute
-	{
-		public string menuName { get; set; }
-		public string fileName { get; set; }
-		public int order { get; set; }
-	}
+	public sealed class CreateAssetMenuAttribute : Attribute { }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the player loop (messages, activation, destruction, coroutines, Invoke).
+// Stand-in for the Unity engine: the player loop (messages, activation, destruction, coroutines).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,11 +11,8 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		static readonly List<Coroutine> _coroutines = new List<Coroutine>();
-		static readonly List<(Object obj, float time)> _toDestroy = new List<(Object, float)>();
-		static readonly List<Invocation> _invokes = new List<Invocation>();
+		static readonly List<Object> _toDestroy = new List<Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
-
-		class Invocation { public MonoBehaviour Owner; public string Method; public float Time, Repeat; }
 
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
@@ -64,7 +61,7 @@ namespace UnityEngine
 					Send(c, "Awake");
 				}
 			}
-			if (c is Behaviour b && b._enabled && !c._onEnabled && !c._destroyed && c._gameObject.activeInHierarchy)
+			if (c is MonoBehaviour && !c._onEnabled && !c._destroyed && c._gameObject.activeInHierarchy)
 			{
 				c._onEnabled = true;
 				Send(c, "OnEnable");
@@ -79,13 +76,7 @@ namespace UnityEngine
 			foreach (Transform child in go._transform._children.ToArray()) DeactivateTree(child.gameObject);
 		}
 
-		internal static void SetEnabled(Behaviour b, bool value)
-		{
-			if (value) Activate(b);
-			else if (b._onEnabled) { b._onEnabled = false; Send(b, "OnDisable"); }
-		}
-
-		internal static void DestroyLater(Object obj, float time) => _toDestroy.Add((obj, time));
+		internal static void DestroyLater(Object obj) => _toDestroy.Add(obj);
 
 		internal static void DestroyNow(Object obj)
 		{
@@ -111,23 +102,12 @@ namespace UnityEngine
 						StopCoroutines(null, c => c._owner._gameObject == g);
 					}
 					break;
-				case Transform t:
-					DestroyNow(t.gameObject);
-					break;
 				case Component c:
 					if (c._onEnabled) { c._onEnabled = false; Send(c, "OnDisable"); }
 					if (c._awoken && c is MonoBehaviour) Send(c, "OnDestroy");
 					c._destroyed = true;
 					c._gameObject._components.Remove(c);
 					StopCoroutines(null, x => x._owner == c);
-					break;
-				case ScriptableObject so:
-					Send(so, "OnDisable");
-					Send(so, "OnDestroy");
-					so._destroyed = true;
-					break;
-				default:
-					obj._destroyed = true;
 					break;
 			}
 		}
@@ -142,7 +122,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner?.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { _owner = owner, _routine = routine };
+			var c = new Coroutine { _owner = owner };
 			c._stack.Push(routine);
 			_coroutines.Add(c);
 			Step(c);
@@ -183,35 +163,27 @@ namespace UnityEngine
 			switch (c._wait)
 			{
 				case WaitForSeconds _: return Time.time + 1e-4f >= c._until;
-				case WaitForEndOfFrame _: return false;
 				case AsyncOperation op: return op.isDone;
 				case Coroutine other: return other._done;
 				default: return true;
 			}
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine c in _coroutines.ToArray())
 			{
 				if (c._done) continue;
 				if (c._owner._destroyed || !c._owner._gameObject.activeInHierarchy) { Finish(c); continue; }
-				if (endOfFrame ? c._wait is WaitForEndOfFrame : Ready(c)) Step(c);
+				if (Ready(c)) Step(c);
 			}
 		}
-
-		// Invoke
-
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat) =>
-			_invokes.Add(new Invocation { Owner = owner, Method = method, Time = Time.time + time, Repeat = repeat });
-		internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-			_invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
 
 		// The frame
 
 		static IEnumerable<MonoBehaviour> Live() =>
 			Objects.ToArray().SelectMany(go => go._components.ToArray()).OfType<MonoBehaviour>();
-		static bool Runs(MonoBehaviour b) => !b._destroyed && b._enabled && b._awoken && b._gameObject.activeInHierarchy;
+		static bool Runs(MonoBehaviour b) => !b._destroyed && b._awoken && b._gameObject.activeInHierarchy;
 
 		internal static void Frame()
 		{
@@ -226,24 +198,8 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in Live().ToList())
 				if (b._started && Runs(b)) Send(b, "Update");
-			foreach (Invocation i in _invokes.ToArray())
-			{
-				if (i.Time > Time.time + 1e-4f) continue;
-				if (i.Owner._destroyed) { _invokes.Remove(i); continue; }
-				if (i.Repeat > 0f) i.Time += i.Repeat; else _invokes.Remove(i);
-				Send(i.Owner, i.Method);
-			}
-			RunCoroutines(false);
-			foreach (MonoBehaviour b in Live().ToList())
-				if (b._started && Runs(b)) Send(b, "LateUpdate");
-			RunCoroutines(true);
-			FlushDestroy();
-		}
-
-		static void FlushDestroy()
-		{
-			foreach (var d in _toDestroy.ToArray())
-				if (d.time < 0f || d.time <= Time.time + 1e-4f) { _toDestroy.Remove(d); DestroyNow(d.obj); }
+			RunCoroutines();
+			foreach (Object o in _toDestroy.ToArray()) { _toDestroy.Remove(o); DestroyNow(o); }
 		}
 
 		internal static void SendToAll(string message, object arg)
@@ -255,7 +211,7 @@ namespace UnityEngine
 		internal static void DestroyAll(Func<GameObject, bool> match)
 		{
 			foreach (GameObject go in Objects.Where(g => g._transform._parent == null && match(g)).ToArray()) DestroyNow(go);
-			_toDestroy.RemoveAll(d => d.obj._destroyed);
+			_toDestroy.RemoveAll(o => o._destroyed);
 		}
 
 		internal static void Reset()
@@ -264,7 +220,6 @@ namespace UnityEngine
 			Objects.Clear();
 			_coroutines.Clear();
 			_toDestroy.Clear();
-			_invokes.Clear();
 		}
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: what the player does and scripts cannot (frames, input, pause, save folder).
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 
@@ -32,26 +30,12 @@ namespace UnityEngine
 
 		public static void Frame() => Engine.Frame();
 
-		/// <summary>Frames for that many seconds of unscaled time.</summary>
-		public static void Run(float seconds)
-		{
-			int frames = Mathf.CeilToInt(seconds / FrameTime - 1e-3f);
-			for (int i = 0; i < frames; i++) Frame();
-		}
-
 		/// <summary>A touch that begins in the next frame (and ends in the one after).</summary>
 		public static void Touch(Vector2 screenPos) => Input.InjectTouch(screenPos);
 
 		/// <summary>The key goes down and up in the next frame.</summary>
 		public static void Key(KeyCode key) => Input.InjectKey(key);
 
-		public static void ApplicationPause(bool paused)
-		{
-			Application.isFocused = !paused;
-			Engine.SendToAll("OnApplicationPause", paused);
-		}
-
-		/// <summary>Root objects of the scene, in creation order.</summary>
-		public static IEnumerable<GameObject> Roots => Engine.Objects.Where(g => !g._destroyed && g._transform._parent == null).ToList();
+		public static void ApplicationPause(bool paused) => Engine.SendToAll("OnApplicationPause", paused);
 	}
 }

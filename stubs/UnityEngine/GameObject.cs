@@ -15,12 +15,7 @@ namespace UnityEngine
 		internal Transform _transform;
 		internal string _scene = SceneManager.Current;
 
-		public GameObject() : this("GameObject") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool join)
 		{
 			this.name = name;
@@ -31,13 +26,8 @@ namespace UnityEngine
 		}
 
 		public Transform transform => _transform;
-		public GameObject gameObject => this;
-		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
-		public Scene scene => new Scene(_dontDestroyOnLoad ? "DontDestroyOnLoad" : _transform.root.gameObject._scene);
 		public bool activeSelf => _activeSelf;
 		public bool activeInHierarchy => !_destroyed && _activeSelf && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -56,8 +46,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			if (type == typeof(RectTransform)) return _transform is RectTransform rt ? rt : ReplaceTransform();
 			if (type == typeof(Transform)) return _transform;
 			var c = (Component)Activator.CreateInstance(type, true);
@@ -77,13 +66,11 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component GetComponent(Type type) => _components.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c));
-		public T[] GetComponents<T>() => _components.Where(c => !c._destroyed && c is T).Cast<T>().ToArray();
-		public Component[] GetComponents(Type type) => _components.Where(c => !c._destroyed && type.IsInstanceOfType(c)).ToArray();
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+		internal Component GetComponent(Type type) => _components.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c));
+		internal T[] GetComponents<T>() => _components.Where(c => !c._destroyed && c is T).Cast<T>().ToArray();
+		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		internal T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var list = new List<T>();
 			Collect(this, includeInactive, list);
@@ -95,7 +82,7 @@ namespace UnityEngine
 			list.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go._transform._children.ToArray()) Collect(child.gameObject, includeInactive, list);
 		}
-		public T GetComponentInParent<T>()
+		internal T GetComponentInParent<T>()
 		{
 			for (Transform t = _transform; t != null; t = t._parent)
 			{
@@ -104,8 +91,5 @@ namespace UnityEngine
 			}
 			return default;
 		}
-
-		public static GameObject Find(string name) =>
-			Engine.Objects.FirstOrDefault(go => !go._destroyed && go.activeInHierarchy && go.name == name);
 	}
 }

@@ -7,12 +7,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -26,14 +21,11 @@ namespace UnityEngine
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static int touchCount => _touches.Length;
-		public static Touch[] touches => (Touch[])_touches.Clone();
 		public static Touch GetTouch(int index) => _touches[index];
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButton(int button) => button == 0 && _mouseHeld;
 		public static bool GetMouseButtonDown(int button) => button == 0 && _mouseDown;
 		public static bool GetMouseButtonUp(int button) => button == 0 && _mouseUp;
-		public static bool GetKey(KeyCode key) => _keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => _keys.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => _keys.Contains(key);
 
 		internal static void InjectTouch(Vector2 position) => _pendingTouch = position;
@@ -50,15 +42,15 @@ namespace UnityEngine
 			_touches = new Touch[0];
 			if (_pendingTouch.HasValue)
 			{
-				mousePosition = _pendingTouch.Value;
+				mousePosition = new Vector3(_pendingTouch.Value.x, _pendingTouch.Value.y, 0f);
 				_pendingTouch = null;
 				_mouseDown = _mouseHeld = true;
-				_touches = new[] { new Touch { position = mousePosition, rawPosition = mousePosition, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.unscaledDeltaTime } };
+				_touches = new[] { new Touch { position = mousePosition, phase = TouchPhase.Began } };
 			}
 			else if (ending)
 			{
 				_mouseUp = true;
-				_touches = new[] { new Touch { position = mousePosition, rawPosition = mousePosition, phase = TouchPhase.Ended, tapCount = 1, deltaTime = Time.unscaledDeltaTime } };
+				_touches = new[] { new Touch { position = mousePosition, phase = TouchPhase.Ended } };
 			}
 		}
 
@@ -69,12 +61,5 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319,
-		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
-	}
+	public enum KeyCode { Escape = 27 }
 }

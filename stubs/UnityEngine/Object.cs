@@ -8,13 +8,12 @@ namespace UnityEngine
 	public class Object
 	{
 		static int _nextId;
-		readonly int _id = ++_nextId;
+		internal readonly int _id = ++_nextId;
 		internal bool _destroyed;
 		internal bool _destroyPending;
 		string _name = "";
 
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => _id;
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		static bool IsNull(Object o) => ReferenceEquals(o, null) || o._destroyed;
@@ -28,47 +27,32 @@ namespace UnityEngine
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
 		public override int GetHashCode() => _id;
 
-		public static Object Instantiate(Object original) => Serialization.Instantiate(original, null, false, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Serialization.Instantiate(original, parent, false, null, null);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Serialization.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Serialization.Instantiate(original, null, true, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Serialization.Instantiate(original, parent, true, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
+		public static T Instantiate<T>(T original) where T : Object => (T)Serialization.Instantiate(original);
 
 		/// <summary>Destruction happens at the end of the current frame, as in Unity.</summary>
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
-			if (IsNull(obj)) return;
-			if (t > 0f) Engine.DestroyLater(obj, Time.time + t);
-			else if (!obj._destroyPending) { obj._destroyPending = true; Engine.DestroyLater(obj, -1f); }
+			if (IsNull(obj) || obj._destroyPending) return;
+			obj._destroyPending = true;
+			Engine.DestroyLater(obj);
 		}
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject._dontDestroyOnLoad = true;
 		}
 
+		/// <summary>Active objects only.</summary>
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-		public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
-		public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			var result = new List<Object>();
+			var result = new List<T>();
 			foreach (GameObject go in Engine.Objects.ToArray())
 			{
-				if (go._destroyed || !(includeInactive || go.activeInHierarchy)) continue;
-				if (type.IsInstanceOfType(go)) result.Add(go);
+				if (go._destroyed || !go.activeInHierarchy) continue;
+				if (go is T g) result.Add(g);
 				foreach (Component c in go._components)
-					if (!c._destroyed && type.IsInstanceOfType(c)) result.Add(c);
+					if (!c._destroyed && c is T t) result.Add(t);
 			}
 			return result.ToArray();
 		}
@@ -77,10 +61,9 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-		public static ScriptableObject CreateInstance(Type type)
+		public static T CreateInstance<T>() where T : ScriptableObject
 		{
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			var so = (T)Activator.CreateInstance(typeof(T), true);
 			so.name = "";
 			Serialization.ApplyDefaults(so, null);
 			Engine.Send(so, "Awake");

@@ -48,17 +48,11 @@ namespace UnityEngine
 		static JValue Get(string key, JTokenType type) => Values.TryGetValue(key, out JValue v) && v.Type == type ? v : null;
 
 		public static void SetInt(string key, int value) => Set(key, new JValue(value));
-		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Get(key, JTokenType.Integer) is JValue v ? (int)v : defaultValue;
-		public static void SetFloat(string key, float value) => Set(key, new JValue((double)value));
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-		public static float GetFloat(string key, float defaultValue) => Get(key, JTokenType.Float) is JValue v ? (float)v : defaultValue;
 		public static void SetString(string key, string value) => Set(key, new JValue(value ?? ""));
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Get(key, JTokenType.String) is JValue v ? (string)v : defaultValue;
 		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		/// <summary>Every change is written at once; Save writes again.</summary>
 		public static void Save()

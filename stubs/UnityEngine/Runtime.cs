@@ -9,7 +9,7 @@ namespace UnityEngine
 		static double _time, _unscaledTime;
 		public static float time => (float)_time;
 		public static float unscaledTime => (float)_unscaledTime;
-		public static float realtimeSinceStartup => (float)_unscaledTime;
+		internal static float realtimeSinceStartup => (float)_unscaledTime;
 		public static float deltaTime { get; private set; } = EngineHost.FrameTime;
 		public static float unscaledDeltaTime { get; private set; } = EngineHost.FrameTime;
 		public static float timeScale { get; set; } = 1f;
@@ -35,29 +35,24 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 1080;
 		public static int height { get; private set; } = 1920;
-		public static bool fullScreen { get; set; } = true;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 		internal static void Reset() { width = 1080; height = 1920; }
 	}
 
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+	public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
-		French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish,
-		Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
-		ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
+		Arabic = 1, Chinese = 6, English = 10, French = 14, German = 15, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23,
+		Portuguese = 28, Russian = 30, Spanish = 34, Turkish = 37, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
 	}
 
 	public static class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static bool isEditor => false;
-		public static bool isPlaying => true;
-		public static bool isFocused { get; internal set; } = true;
 		public static int targetFrameRate { get; set; } = -1;
 		public static string version { get; set; } = "1.0";
 		public static string productName { get; set; } = "Lorrorio";
@@ -65,79 +60,37 @@ namespace UnityEngine
 		public static string persistentDataPath => PlayerPrefs.Folder;
 		public static void OpenURL(string url) => Console.Out.WriteLine("[url] " + url);
 		public static void Quit() => Console.Out.WriteLine("[quit]");
-		internal static void Reset() { targetFrameRate = -1; isFocused = true; systemLanguage = SystemLanguage.English; }
+		internal static void Reset() => targetFrameRate = -1;
 	}
 
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error = 0, Warning = 2, Log = 3 }
 
-	public interface ILogHandler
+	public interface ILogger
 	{
-		void LogFormat(LogType logType, Object context, string format, params object[] args);
-		void LogException(Exception exception, Object context);
-	}
-
-	public interface ILogger : ILogHandler
-	{
-		ILogHandler logHandler { get; set; }
-		bool logEnabled { get; set; }
-		LogType filterLogType { get; set; }
-		bool IsLogTypeAllowed(LogType logType);
 		void Log(LogType logType, object message);
-		void Log(LogType logType, object message, Object context);
-		void Log(LogType logType, string tag, object message);
-		void Log(object message);
-		void Log(string tag, object message);
-		void LogWarning(string tag, object message);
-		void LogError(string tag, object message);
-		void LogFormat(LogType logType, string format, params object[] args);
-		void LogException(Exception exception);
 	}
 
 	/// <summary>Prints one line per message: "[log] …", "[warning] …", "[error] …".</summary>
-	public class Logger : ILogger
+	class Logger : ILogger
 	{
-		public Logger(ILogHandler logHandler) { this.logHandler = logHandler; }
-		public ILogHandler logHandler { get; set; }
-		public bool logEnabled { get; set; } = true;
-		public LogType filterLogType { get; set; } = LogType.Log;
-		public bool IsLogTypeAllowed(LogType logType) => logEnabled && (logType == LogType.Exception || logType <= filterLogType);
-		public void Log(LogType logType, object message) => Log(logType, message, (Object)null);
-		public void Log(LogType logType, object message, Object context) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, "{0}", message); }
-		public void Log(LogType logType, string tag, object message) => Log(logType, (object)(tag + ": " + message), (Object)null);
-		public void Log(object message) => Log(LogType.Log, message);
-		public void Log(string tag, object message) => Log(LogType.Log, tag, message);
-		public void LogWarning(string tag, object message) => Log(LogType.Warning, tag, message);
-		public void LogError(string tag, object message) => Log(LogType.Error, tag, message);
-		public void LogFormat(LogType logType, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, format, args); }
-		public void LogFormat(LogType logType, Object context, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, format, args); }
-		public void LogException(Exception exception) => LogException(exception, null);
-		public void LogException(Exception exception, Object context) { if (logEnabled) logHandler.LogException(exception, context); }
-	}
-
-	class ConsoleLogHandler : ILogHandler
-	{
-		public void LogFormat(LogType logType, Object context, string format, params object[] args)
+		public void Log(LogType logType, object message)
 		{
 			string kind = logType == LogType.Warning ? "warning" : logType == LogType.Log ? "log" : "error";
-			Console.Out.WriteLine("[" + kind + "] " + (args == null || args.Length == 0 ? format : string.Format(format, args)));
+			Console.Out.WriteLine("[" + kind + "] " + string.Format("{0}", message));
 		}
-		public void LogException(Exception exception, Object context) => Console.Out.WriteLine("[error] " + exception);
+		public void LogException(Exception exception) => Console.Out.WriteLine("[error] " + exception);
 	}
 
 	public static class Debug
 	{
-		public static ILogger unityLogger { get; } = new Logger(new ConsoleLogHandler());
-		public static ILogger logger => unityLogger;
+		static readonly Logger _logger = new Logger();
+		public static ILogger logger => _logger;
 		public static bool isDebugBuild => false;
-		public static void Log(object message) => unityLogger.Log(LogType.Log, message);
-		public static void Log(object message, Object context) => unityLogger.Log(LogType.Log, message, context);
-		public static void LogWarning(object message) => unityLogger.Log(LogType.Warning, message);
-		public static void LogWarning(object message, Object context) => unityLogger.Log(LogType.Warning, message, context);
-		public static void LogError(object message) => unityLogger.Log(LogType.Error, message);
-		public static void LogError(object message, Object context) => unityLogger.Log(LogType.Error, message, context);
-		public static void LogException(Exception exception) => unityLogger.LogException(exception);
-		public static void LogException(Exception exception, Object context) => unityLogger.LogException(exception, context);
+		public static void Log(object message) => _logger.Log(LogType.Log, message);
+		public static void LogWarning(object message) => _logger.Log(LogType.Warning, message);
+		public static void LogError(object message) => _logger.Log(LogType.Error, message);
+		internal static void LogException(Exception exception) => _logger.LogException(exception);
 	}
 
 	public static class QualitySettings

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.SceneManagement, with scenes the host registers as builders.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
@@ -11,10 +10,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal Scene(string name) { this.name = name; }
 		public string name { get; }
-		public static bool operator ==(Scene a, Scene b) => a.name == b.name;
-		public static bool operator !=(Scene a, Scene b) => a.name != b.name;
-		public override bool Equals(object o) => o is Scene s && s == this;
-		public override int GetHashCode() => name?.GetHashCode() ?? 0;
 	}
 
 	public static class SceneManager
@@ -56,7 +51,6 @@ namespace UnityEngine.SceneManagement
 			return new AsyncOperation { _doneFrame = Time.frameCount + 1 };
 		}
 
-		public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
 		public static AsyncOperation UnloadSceneAsync(string sceneName)
 		{
 			if (!_loaded.Remove(sceneName)) return null;

@@ -82,7 +82,7 @@ namespace UnityEngine
 
 		internal static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
 		{
-			var go = new GameObject(src.name, false) { _activeSelf = false, tag = src.tag, layer = src.layer, _placeholderFor = src._placeholderFor };
+			var go = new GameObject(src.name, false) { _activeSelf = false, _placeholderFor = src._placeholderFor };
 			map[src] = go;
 			foreach (Component c in src._components)
 			{
@@ -95,7 +95,6 @@ namespace UnityEngine
 				}
 				var n = (Component)Activator.CreateInstance(c.GetType(), true);
 				go.Attach(n);
-				if (c is Behaviour b) ((Behaviour)n)._enabled = b._enabled;
 				map[c] = n;
 			}
 			foreach (Transform child in src._transform._children)
@@ -118,7 +117,7 @@ namespace UnityEngine
 
 		static IEnumerable<FieldInfo> AllFields(Type type)
 		{
-			for (Type t = type; t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+			for (Type t = type; t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsInitOnly) yield return f;
 		}
@@ -129,7 +128,7 @@ namespace UnityEngine
 			if (v is Object o) return map.TryGetValue(o, out object m) ? m : o;
 			Type t = v.GetType();
 			if (t.IsValueType || v is string || depth > 10) return v;
-			if (v is Events.UnityEventBase) return Activator.CreateInstance(t);
+			if (v is Events.UnityEvent) return Activator.CreateInstance(t);
 			if (v is Array a)
 			{
 				Array na = Array.CreateInstance(t.GetElementType(), a.Length);
@@ -148,20 +147,12 @@ namespace UnityEngine
 			return n;
 		}
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		/// <summary>Clones a GameObject (or a Component's GameObject) at the root, where the original is.</summary>
+		internal static Object Instantiate(Object original)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (original is ScriptableObject so)
-			{
-				var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-				CopyFields(so, copy, new Dictionary<object, object>());
-				copy.name = so.name + "(Clone)";
-				UnityEngine.Engine.Send(copy, "Awake");
-				UnityEngine.Engine.Send(copy, "OnEnable");
-				return copy;
-			}
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null) return (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
+			if (src == null) throw new ArgumentException("Only a GameObject or a Component can be instantiated here.");
 
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = CloneTree(src, map);
@@ -171,9 +162,8 @@ namespace UnityEngine
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
 
 			Transform ct = clone._transform, st = src._transform;
-			if (parent != null) { ct._parent = parent; parent._children.Add(ct); }
-			if (position.HasValue) { ct.position = position.Value; ct.rotation = rotation.Value; }
-			else if (parent == null || worldSpace) { ct.position = st.position; ct.rotation = st.rotation; }
+			ct.position = st.position;
+			ct.rotation = st.rotation;
 			clone._activeSelf = src._activeSelf;
 			UnityEngine.Engine.UpdateActivation(clone);
 			return original is GameObject ? clone : (Object)map[original];
@@ -204,7 +194,7 @@ namespace UnityEngine
 			public override object ReadJson(JsonReader r, Type t, object existing, JsonSerializer s) { r.Skip(); return existing; }
 			public override void WriteJson(JsonWriter w, object value, JsonSerializer s)
 			{
-				w.WriteStartObject(); w.WritePropertyName("instanceID"); w.WriteValue(((Object)value).GetInstanceID()); w.WriteEndObject();
+				w.WriteStartObject(); w.WritePropertyName("instanceID"); w.WriteValue(((Object)value)._id); w.WriteEndObject();
 			}
 		}
 
@@ -218,12 +208,7 @@ namespace UnityEngine
 			Converters = { new StringEnumConverter() },
 		};
 
-		public static string ToJson(object obj) => ToJson(obj, false);
-		public static string ToJson(object obj, bool prettyPrint) =>
-			obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Settings);
-		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-		public static object FromJson(string json, Type type) =>
-			string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, Settings);
+		public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, Formatting.None, Settings);
 		public static void FromJsonOverwrite(string json, object objectToOverwrite)
 		{
 			if (!string.IsNullOrEmpty(json)) JsonConvert.PopulateObject(json, objectToOverwrite, Settings);

@@ -8,18 +8,15 @@ namespace UnityEngine.SocialPlatforms
 	{
 		bool authenticated { get; }
 		string userName { get; }
-		string id { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
 	public interface IScore
 	{
-		string leaderboardID { get; }
 		long value { get; }
 		string formattedValue { get; }
 		string userID { get; }
 		int rank { get; }
-		DateTime date { get; }
 	}
 
 	public interface IAchievement
@@ -55,6 +52,6 @@ namespace UnityEngine
 		public static void LoadAchievements(Action<IAchievement[]> callback) => Active.LoadAchievements(callback);
 		public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
 		/// <summary>Back to no platform (a fresh application).</summary>
-		public static void Reset() => Active = null;
+		internal static void Reset() => Active = null;
 	}
 }

@@ -2,44 +2,33 @@
 using System;
 using UnityEngine.Events;
 
-namespace UnityEngine.EventSystems
-{
-	public abstract class UIBehaviour : MonoBehaviour
-	{
-	}
-}
-
 namespace UnityEngine.UI
 {
-	using UnityEngine.EventSystems;
-
 	[RequireComponent(typeof(RectTransform))]
-	public abstract class Graphic : UIBehaviour
+	public abstract class Graphic : MonoBehaviour
 	{
-		public virtual Color color { get; set; } = Color.white;
+		public Color color { get; set; } = Color.white;
 	}
 
-	public abstract class MaskableGraphic : Graphic { }
-
-	public sealed class Text : MaskableGraphic
+	public sealed class Text : Graphic
 	{
 		string _text = "";
 		public string text { get => _text; set => _text = value ?? ""; }
 	}
 
-	public sealed class Image : MaskableGraphic
+	public sealed class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
 		public float fillAmount { get; set; } = 1f;
 	}
 
-	public sealed class RawImage : MaskableGraphic
+	public sealed class RawImage : Graphic
 	{
 		public Texture texture { get; set; }
 	}
 
 	[RequireComponent(typeof(RectTransform))]
-	public class Selectable : UIBehaviour
+	public class Selectable : MonoBehaviour
 	{
 		public bool interactable { get; set; } = true;
 	}
@@ -48,6 +37,6 @@ namespace UnityEngine.UI
 	public class Button : Selectable
 	{
 		[Serializable] public class ButtonClickedEvent : UnityEvent { }
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 	}
 }

@@ -4,13 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour _owner;
-		internal IEnumerator _routine;
-		internal string _method;
 		internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
 		internal object _wait;
 		internal float _until;
@@ -19,13 +15,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>Scaled time.</summary>
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -38,14 +32,14 @@ namespace UnityEngine
 	/// <summary>Unscaled time; can be yielded again once finished.</summary>
 	public class WaitForSecondsRealtime : CustomYieldInstruction
 	{
+		readonly float _time;
 		float _until = -1f;
-		public float waitTime { get; set; }
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
+		public WaitForSecondsRealtime(float time) { _time = time; }
 		public override bool keepWaiting
 		{
 			get
 			{
-				if (_until < 0f) _until = Time.realtimeSinceStartup + waitTime;
+				if (_until < 0f) _until = Time.realtimeSinceStartup + _time;
 				if (Time.realtimeSinceStartup + 1e-4f < _until) return true;
 				_until = -1f;
 				return false;
@@ -55,12 +49,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>Done from a given frame on (a scene load is done one frame after it was asked for).</summary>
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal int _doneFrame;
-		public bool isDone => Time.frameCount >= _doneFrame;
-		public float progress => isDone ? 1f : 0.9f;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
+		internal bool isDone => Time.frameCount >= _doneFrame;
 	}
 }
