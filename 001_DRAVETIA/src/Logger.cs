@@ -11,8 +11,7 @@ namespace DRAVETIA
 		{
 			Debug,
 			Info,
-			Warning,
-			Error
+			Warning
 		}
 
 		internal static Level MinLevel = Level.Warning;
@@ -22,7 +21,7 @@ namespace DRAVETIA
 		{
 			if (level < MinLevel)
 				return;
-			LogType type = level == Level.Error ? LogType.Error : level == Level.Warning ? LogType.Warning : LogType.Log;
+			LogType type = level == Level.Warning ? LogType.Warning : LogType.Log;
 			(Handler ?? Debug.logger).Log(type, "[CytaTo] " + message);
 		}
 	}

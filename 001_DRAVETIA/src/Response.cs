@@ -5,9 +5,9 @@ namespace DRAVETIA
 	/// </summary>
 	public class Response<T>
 	{
-		public int Code { get; set; }
-		public T Data { get; set; }
-		public string Error { get; set; }
+		public int Code { get; internal set; }
+		public T Data { get; internal set; }
+		public string Error { get; internal set; }
 		public bool IsError { get { return Error != null; } }
 	}
 }

@@ -14,9 +14,9 @@ using System.Threading.Tasks;
 /// "leaderboards": [ { "id", "configId", "name", "scoreType", "status", "data": {...} } ] }.
 /// Routes: GET settings, GET leaderboards, POST events, POST sync, POST leaderboards/{id}/scores.
 /// </summary>
-public class CytaToServer : IDisposable {
+public class CytaToServer {
 	public class Event {
-		public string UserId, Name, Time;
+		public string UserId, Name;
 		public JsonObject Data;
 	}
 
@@ -27,8 +27,7 @@ public class CytaToServer : IDisposable {
 
 	public class Score {
 		public long LeaderboardId, Value;
-		public string UserId, Nickname;
-		public int Level;
+		public string UserId;
 	}
 
 	private readonly object _lock = new object();
@@ -67,15 +66,13 @@ public class CytaToServer : IDisposable {
 	}
 
 	/// <summary>
-	/// Listens on 127.0.0.1 at the port, a free one when 0.
+	/// Listens on 127.0.0.1 at a free port.
 	/// </summary>
-	public void Start(int port = 0) {
-		if (port == 0) {
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-		}
+	public void Start() {
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
 		Url = "http://127.0.0.1:" + port + "/";
 		_listener = new HttpListener();
 		_listener.Prefixes.Add(Url);
@@ -86,10 +83,6 @@ public class CytaToServer : IDisposable {
 	public void Stop() {
 		if (_listener != null && _listener.IsListening)
 			_listener.Close();
-	}
-
-	public void Dispose() {
-		Stop();
 	}
 
 	private async Task Serve() {
@@ -135,27 +128,18 @@ public class CytaToServer : IDisposable {
 				case "POST events":
 					JsonArray events = body["events"].AsArray();
 					foreach (JsonNode e in events)
-						_events.Add(new Event { UserId = (string)body["userId"], Name = (string)e["name"], Time = (string)e["time"], Data = e["data"] as JsonObject });
+						_events.Add(new Event { UserId = (string)body["userId"], Name = (string)e["name"], Data = e["data"] as JsonObject });
 					return new JsonObject { ["received"] = events.Count }.ToJsonString();
 			}
 			if (parts.Length == 4 && parts[0] == "POST" && parts[1] == "leaderboards" && parts[3] == "scores")
-				return PostScore(long.Parse(parts[2]), body, ref code);
+				return PostScore(long.Parse(parts[2]), body);
 			code = 404;
 			return Error("no route " + route);
 		}
 	}
 
-	private string PostScore(long id, JsonNode body, ref int code) {
-		JsonNode config = _leaderboards.FirstOrDefault(l => (long)l["id"] == id);
-		if (config == null || !string.Equals((string)config["status"], "enable", StringComparison.OrdinalIgnoreCase)) {
-			code = config == null ? 404 : 403;
-			return Error("leaderboard " + id + (config == null ? " does not exist" : " is not enabled"));
-		}
-		JsonNode user = body["user"];
-		Score score = new Score {
-			LeaderboardId = id, Value = (long)body["score"], UserId = (string)user["cytaToUserId"],
-			Nickname = (string)user["nickname"], Level = (int)user["level"]
-		};
+	private string PostScore(long id, JsonNode body) {
+		Score score = new Score { LeaderboardId = id, Value = (long)body["score"], UserId = (string)body["user"]["cytaToUserId"] };
 		_scores.Add(score);
 		return new JsonObject { ["rank"] = Ranking(id).FindIndex(s => s.UserId == score.UserId) + 1 }.ToJsonString();
 	}

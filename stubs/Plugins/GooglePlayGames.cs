@@ -9,13 +9,10 @@ namespace GooglePlayGames.BasicApi
 {
 	public struct PlayGamesClientConfiguration
 	{
-		public bool IsHidingPopups { get; private set; }
-
 		public class Builder
 		{
-			private bool _hidePopups;
-			public Builder EnableHidePopups() { _hidePopups = true; return this; }
-			public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration { IsHidingPopups = _hidePopups };
+			public Builder EnableHidePopups() => this;
+			public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration();
 		}
 	}
 }
@@ -35,12 +32,10 @@ namespace GooglePlayGames
 
 		private class Score : IScore
 		{
-			public string leaderboardID { get; set; }
 			public long value { get; set; }
 			public string formattedValue => value.ToString();
 			public string userID { get; set; }
 			public int rank { get; set; }
-			public DateTime date { get; set; }
 		}
 
 		private class Achievement : IAchievement
@@ -51,7 +46,6 @@ namespace GooglePlayGames
 			public DateTime lastReportedDate { get; set; }
 		}
 
-		private static PlayGamesClientConfiguration _configuration;
 		private static PlayGamesPlatform _instance;
 
 		private readonly LocalUser _localUser;
@@ -61,7 +55,7 @@ namespace GooglePlayGames
 
 		private PlayGamesPlatform() { _localUser = new LocalUser { Platform = this }; }
 
-		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { _configuration = configuration; }
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { }
 
 		public static PlayGamesPlatform Activate()
 		{
@@ -76,8 +70,6 @@ namespace GooglePlayGames
 		{
 			_localUser.authenticated = true;
 			_localUser.userName = _localUser.id = "Player";
-			if (!_configuration.IsHidingPopups)
-				Console.WriteLine("[play games] signed in as " + _localUser.userName);
 			callback?.Invoke(true);
 		}
 
@@ -87,7 +79,7 @@ namespace GooglePlayGames
 			if (!_boards.TryGetValue(board, out var scores))
 				_boards[board] = scores = new Dictionary<string, Score>();
 			if (!scores.TryGetValue(_localUser.id, out var best) || score > best.value)
-				scores[_localUser.id] = new Score { leaderboardID = board, value = score, userID = _localUser.id, date = DateTime.Now };
+				scores[_localUser.id] = new Score { value = score, userID = _localUser.id };
 			callback?.Invoke(true);
 		}
 

@@ -10,19 +10,13 @@ public class IronSourceAdUnits
 	public static string REWARDED_VIDEO = "rewardedvideo";
 }
 
-public class IronSourcePlacement
-{
-	private readonly string _placementName;
-	public IronSourcePlacement(string placementName) { _placementName = placementName; }
-	public string getPlacementName() => _placementName;
-	public override string ToString() => _placementName;
-}
+public class IronSourcePlacement { }
 
 public class IronSourceError
 {
 	private readonly int _code;
 	private readonly string _description;
-	public IronSourceError(int code, string description) { _code = code; _description = description; }
+	internal IronSourceError(int code, string description) { _code = code; _description = description; }
 	public override string ToString() => _code + " : " + _description;
 }
 
@@ -84,7 +78,7 @@ public class IronSource
 			return;
 		}
 		System.Console.WriteLine($"[ad] rewarded video '{placementName}' played to the end");
-		IronSourceEvents.RaiseShown(new IronSourcePlacement(placementName));
+		IronSourceEvents.RaiseShown(new IronSourcePlacement());
 	}
 
 	public void onApplicationPause(bool paused) { }

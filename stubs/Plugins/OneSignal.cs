@@ -6,14 +6,14 @@ public class OSNotificationOpenedResult { }
 
 public class OneSignal
 {
-	public enum OSInFocusDisplayOption { None, InAppAlert, Notification }
+	public enum OSInFocusDisplayOption { Notification }
 	public delegate void NotificationOpened(OSNotificationOpenedResult result);
 	public delegate void PromptForPushNotificationsUserResponse(bool accepted);
 
 	/// <summary>Test switch: whether the person allows notifications when prompted.</summary>
 	public static bool UserAcceptsPush;
 
-	public static OSInFocusDisplayOption inFocusDisplayType { get; set; } = OSInFocusDisplayOption.InAppAlert;
+	public static OSInFocusDisplayOption inFocusDisplayType { set { } }
 
 	public class UnityBuilder
 	{

@@ -7,7 +7,7 @@ namespace DRAVETIA.Core
 	/// </summary>
 	public class IndestructibleSingletonBehaviour<T> : SingletonBehaviour<T> where T : MonoBehaviour
 	{
-		protected virtual void Awake()
+		private void Awake()
 		{
 			DontDestroyOnLoad(gameObject);
 		}

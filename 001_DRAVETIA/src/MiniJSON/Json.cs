@@ -26,7 +26,7 @@ namespace DRAVETIA.MiniJSON
 			}
 		}
 
-		public static string Serialize(object obj)
+		internal static string Serialize(object obj)
 		{
 			return JsonSerializer.Serialize(obj);
 		}

@@ -9,10 +9,10 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum ProductType { NonConsumable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { PaymentDeclined }
+	public enum InitializationFailureReason { NoProductsAvailable }
 
 	public interface IStoreListener
 	{
@@ -35,14 +35,13 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id { get; }
-		public ProductType type { get; }
-		public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+		internal ProductDefinition(string id) { this.id = id; }
 	}
 
 	public class ProductMetadata
 	{
-		/// <summary>The store here has no price list: empty unless a host sets it.</summary>
-		public string localizedPriceString { get; set; } = "";
+		/// <summary>The store here has no price list: empty.</summary>
+		public string localizedPriceString { get; } = "";
 	}
 
 	public class Product
@@ -64,7 +63,7 @@ namespace UnityEngine.Purchasing
 	public class PurchaseEventArgs
 	{
 		public Product purchasedProduct { get; }
-		public PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
+		internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
 	}
 
 	public class StandardPurchasingModule
@@ -86,7 +85,7 @@ namespace UnityEngine.Purchasing
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
 			Products.RemoveAll(p => p.id == id);
-			Products.Add(new ProductDefinition(id, type));
+			Products.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
@@ -135,7 +134,6 @@ namespace UnityEngine.Purchasing
 						["orderId"] = transactionId,
 						["packageName"] = Application.identifier,
 						["productId"] = product.definition.id,
-						["purchaseTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
 					}.ToString(Newtonsoft.Json.Formatting.None),
 				}.ToString(Newtonsoft.Json.Formatting.None);
 				_listener.ProcessPurchase(new PurchaseEventArgs(product));

@@ -6,14 +6,12 @@ namespace UnityEngine.Purchasing.Security
 {
 	public class IAPSecurityException : Exception
 	{
-		public IAPSecurityException(string message, Exception inner = null) : base(message, inner) { }
+		internal IAPSecurityException(string message, Exception inner = null) : base(message, inner) { }
 	}
 
 	public interface IPurchaseReceipt
 	{
 		string productID { get; }
-		string transactionID { get; }
-		DateTime purchaseDate { get; }
 	}
 
 	/// <summary>Key data for the validator; the stand-in store signs nothing, so there is none.</summary>
@@ -30,7 +28,6 @@ namespace UnityEngine.Purchasing.Security
 		{
 			public string productID { get; init; }
 			public string transactionID { get; init; }
-			public DateTime purchaseDate { get; init; }
 		}
 
 		/// <summary>Reads a Google Play receipt; throws IAPSecurityException on one that is unreadable or of another app.</summary>
@@ -46,7 +43,6 @@ namespace UnityEngine.Purchasing.Security
 				var read = new Receipt {
 					productID = (string)payload["productId"],
 					transactionID = (string)payload["orderId"],
-					purchaseDate = DateTimeOffset.FromUnixTimeMilliseconds((long)payload["purchaseTime"]).UtcDateTime,
 				};
 				if (string.IsNullOrEmpty(read.productID) || string.IsNullOrEmpty(read.transactionID))
 					throw new IAPSecurityException("Receipt without product or order");

@@ -4,14 +4,14 @@ namespace DRAVETIA.Leaderboard.Payload
 {
 	public class LeaderboardConfig
 	{
-		public long Id { get; set; }
-		public long ConfigId { get; set; }
-		public string Name { get; set; }
+		public long Id { get; internal set; }
+		public long ConfigId { get; internal set; }
+		public string Name { get; internal set; }
 		/// <summary>
 		/// What the scores count, e.g. "score".
 		/// </summary>
-		public string ScoreType { get; set; }
-		public LeaderboardStatus Status { get; set; }
-		public IDictionary<string, object> Data { get; set; }
+		public string ScoreType { get; internal set; }
+		public LeaderboardStatus Status { get; internal set; }
+		public IDictionary<string, object> Data { get; internal set; }
 	}
 }

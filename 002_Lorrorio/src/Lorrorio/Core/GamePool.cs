@@ -8,7 +8,6 @@ using UnityEngine;
 /// </summary>
 public class GamePool : IndestructibleSingletonBehaviour<GamePool> {
 	public enum Categories {
-		Default,
 		Puzzle
 	}
 

@@ -73,7 +73,7 @@ public class UIState : MonoBehaviour {
 	/// <summary>
 	/// Marks the state hidden without events.
 	/// </summary>
-	public void HideImmediate() {
+	private void HideImmediate() {
 		_settled = true;
 		IsShown = false;
 	}
