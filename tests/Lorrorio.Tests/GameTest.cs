@@ -46,10 +46,22 @@ namespace Tests
 			Directory.Delete(SaveFolder, true);
 		}
 
-		protected static CytaToServer StartServer(string settings)
+		private static CytaToServer StartServer(string settings)
 		{
 			CytaToServer server = new CytaToServer(settings);
 			server.Start();
+			return server;
+		}
+
+		/// <summary>
+		/// Points the app at a server of its own that serves these remote settings and no leaderboards.
+		/// </summary>
+		protected CytaToServer UseServer(string settings)
+		{
+			string file = Path.Combine(SaveFolder, "settings.json");
+			File.WriteAllText(file, "{\"settings\":" + settings + ",\"leaderboards\":[]}");
+			CytaToServer server = StartServer(file);
+			System.Environment.SetEnvironmentVariable("CYTATO_SERVER_URL", server.Url);
 			return server;
 		}
 

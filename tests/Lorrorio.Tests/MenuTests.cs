@@ -60,10 +60,7 @@ namespace Tests
 		[Fact]
 		public void UpdatePromptsFollowTheServersMinimumVersions()
 		{
-			string settings = Path.Combine(SaveFolder, "settings.json");
-			File.WriteAllText(settings, "{\"settings\":{\"VersionShouldMin\":\"2.7.0\",\"VersionMustMin\":\"2.6.0\",\"Game\":{}},\"leaderboards\":[]}");
-			CytaToServer server = StartServer(settings);
-			System.Environment.SetEnvironmentVariable("CYTATO_SERVER_URL", server.Url);
+			CytaToServer server = UseServer("{\"VersionShouldMin\":\"2.7.0\",\"VersionMustMin\":\"2.6.0\",\"Game\":{}}");
 			LaunchPlayed();
 			WaitFor(() => DRAVETIA.CytaTo.Instance.Settings.VersionShouldMin == "2.7.0");
 
@@ -75,10 +72,8 @@ namespace Tests
 			Assert.Contains("[url] market://details?id=com.renmefen.laps", Output.ToString());
 			Assert.Contains("menu: MenuMain", Screen());
 
-			File.WriteAllText(settings, "{\"settings\":{\"VersionShouldMin\":\"2.7.0\",\"VersionMustMin\":\"3.0\",\"Game\":{}},\"leaderboards\":[]}");
 			server.Stop();
-			server = StartServer(settings);
-			System.Environment.SetEnvironmentVariable("CYTATO_SERVER_URL", server.Url);
+			server = UseServer("{\"VersionShouldMin\":\"2.7.0\",\"VersionMustMin\":\"3.0\",\"Game\":{}}");
 			Restart();
 			WaitFor(() => DRAVETIA.CytaTo.Instance.Settings.VersionMustMin == "3.0");
 			Restart();

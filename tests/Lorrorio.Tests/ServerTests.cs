@@ -53,19 +53,10 @@ namespace Tests
 
 	public class RemoteSettingsTests : GameTest
 	{
-		private CytaToServer UseServer(string game)
-		{
-			string settings = Path.Combine(SaveFolder, "settings.json");
-			File.WriteAllText(settings, "{\"settings\":{\"Game\":" + game + "},\"leaderboards\":[]}");
-			CytaToServer server = StartServer(settings);
-			System.Environment.SetEnvironmentVariable("CYTATO_SERVER_URL", server.Url);
-			return server;
-		}
-
 		[Fact]
 		public void LoadedSettingsOpenTheModesAndSetTheRetries()
 		{
-			CytaToServer server = UseServer("{\"GameModesOpened\":true,\"KeepPlayingMaxRetries\":2}");
+			CytaToServer server = UseServer("{\"Game\":{\"GameModesOpened\":true,\"KeepPlayingMaxRetries\":2}}");
 			Seed(d => d.GameModeStates[0].GameCount = 3);
 			Example.SceneBuilder.Load(Data);
 			// Until the server answers, the defaults apply.
@@ -81,7 +72,7 @@ namespace Tests
 		[Fact]
 		public void ANewProfileKeepsItsLocking()
 		{
-			CytaToServer server = UseServer("{\"GameModesOpened\":true}");
+			CytaToServer server = UseServer("{\"Game\":{\"GameModesOpened\":true}}");
 			Launch();
 			// A server without the setting gives the default of one retry.
 			WaitFor(() => PlayerPrefs.HasKey("CytaToSettings"));
