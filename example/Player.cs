@@ -89,15 +89,21 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Calls a public method on the active component of that type, as a button wired to it does;
+		/// Calls a public method on the shown component of that type, as a button wired to it does;
 		/// Type[i] picks the i-th of several.
 		/// </summary>
 		private void Call(string target, string[] args)
 		{
 			Match match = Regex.Match(target, @"^(\w+)(?:\[(\d+)\])?\.(\w+)$");
 			Type type = typeof(Game).Assembly.GetTypes().First(x => x.Name == match.Groups[1].Value);
-			Component component = Active<Component>().Where(type.IsInstanceOfType)
-				.ElementAt(match.Groups[2].Success ? int.Parse(match.Groups[2].Value) : 0);
+			Component component = Shown<Component>().Where(type.IsInstanceOfType)
+				.ElementAtOrDefault(match.Groups[2].Success ? int.Parse(match.Groups[2].Value) : 0);
+			if (component == null)
+			{
+				_out.WriteLine("no button: " + target);
+				return;
+			}
+
 			MethodInfo method = type.GetMethods().First(x => x.Name == match.Groups[3].Value && x.GetParameters().Length >= args.Length);
 			ParameterInfo[] parameters = method.GetParameters();
 			object[] values = new object[parameters.Length];
@@ -111,13 +117,11 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Presses the button on the active object of that name, the one on the popup on top first.
+		/// Presses the shown button of that name.
 		/// </summary>
 		private void Press(string name)
 		{
-			Button button = Active<Button>().Where(x => x.name == name && x.interactable)
-				.OrderBy(x => x.GetComponentInParent<Popup>() != null && x.GetComponentInParent<Popup>().UIState.IsShown ? 0 : 1)
-				.FirstOrDefault();
+			Button button = Shown<Button>().FirstOrDefault(x => x.name == name && x.interactable);
 			if (button == null)
 			{
 				_out.WriteLine("no button: " + name);
@@ -150,6 +154,16 @@ namespace Example
 			{
 				_out.WriteLine("board: " + string.Join(" ", grid.Slots.Select(s => s.Ball != null ? s.Ball.Data.Points.ToString() : "-")));
 			}
+		}
+
+		/// <summary>
+		/// What the player can touch: the popup on top when one is shown, else the menu shown.
+		/// </summary>
+		private static IEnumerable<T> Shown<T>() where T : Component
+		{
+			FlowManager flow = FlowManager.Instance;
+			BaseUI top = Active<BaseUI>().FirstOrDefault(x => x is Popup popup ? flow.IsCurrentPopup(popup) : flow.IsCurrentMenu((Menu)x));
+			return top != null ? top.GetComponentsInChildren<T>() : Enumerable.Empty<T>();
 		}
 
 		private static IEnumerable<T> Active<T>() where T : Component

@@ -104,15 +104,16 @@ namespace Tests
 
 			State(GameModeType.Extreme).AdGameCount = 1;
 			State(GameModeType.Extreme).FreeGameTimeStamp = System.DateTime.Now;
-			Do("call FlowManager.Refresh");
+			FlowManager.Instance.Refresh();
 			Assert.True(Shows(GameModeType.Extreme, "_buttonLocked"));
 		}
 
 		[Fact]
 		public void LockedModeGivesAFreeTryThenAnAdThenACooldown()
 		{
-			LaunchPlayed();
-			Do("call MenuGameModes.Play Extreme", "wait 1");
+			// Asked to rate at the third game, so no rate prompt comes between these games.
+			LaunchPlayed(3, d => d.LastRateGameCount = 3);
+			Do("call MenuMain.ClickPlayButton", "wait 1", "call MenuGameModes.Play Extreme", "wait 1");
 			string screen = Screen();
 			Assert.Contains("_title: EXTREME MODE", screen);
 			Assert.Contains("_msg: EXTREME opens at level 5. Try it now?", screen);
@@ -122,7 +123,7 @@ namespace Tests
 			Assert.Equal(GameModeType.Extreme, Profile.GameInProgress.GameModeType);
 
 			QuitGame();
-			Do("call MenuGameModes.Play Extreme", "wait 1");
+			Do("call MenuResults.Restart", "wait 1");
 			Assert.Contains("_caption: WATCH A VIDEO", Screen());
 			Do("press Prompt2", "wait 1");
 			Assert.Contains("[ad] rewarded video 'rewarded_extreme'", Output.ToString());
@@ -130,7 +131,7 @@ namespace Tests
 			Assert.Equal(1, Profile.SpecialGameStartCount);
 
 			QuitGame();
-			Do("call MenuGameModes.Play Extreme", "wait 1");
+			Do("call MenuResults.Restart", "wait 1");
 			Assert.Contains("_caption: COME BACK IN 60 MINUTES", Screen());
 			Do("press Prompt2");
 			Assert.Contains("no button: Prompt2", Output.ToString());
@@ -139,25 +140,25 @@ namespace Tests
 		[Fact]
 		public void GameStartsOfferBonusLapsThenAForcedAd()
 		{
-			LaunchPlayed();
-			for (int game = 0; game < 2; game++)
-			{
-				Do("call MenuGameModes.Play Normal", "wait 1");
-				QuitGame();
-			}
+			// Asked to rate at the third game, so no rate prompt comes between these games.
+			LaunchPlayed(3, d => d.LastRateGameCount = 3);
+			Do("call MenuMain.ClickPlayButton", "wait 1", "call MenuGameModes.Play Normal", "wait 1");
+			QuitGame();
+			Do("call MenuResults.Restart", "wait 1");
+			QuitGame();
 
 			// The third game of the session offers bonus laps, free for the first special starts.
-			Do("call MenuGameModes.Play Normal", "wait 1");
+			Do("call MenuResults.Restart", "wait 1");
 			Assert.Contains("_title: BONUS LAPS", Screen());
 			Do("press Prompt2", "wait 1");
 			Assert.Equal(8, Monitor.Laps);
 			Assert.Equal(1, Profile.SpecialGameStartCount);
 
 			QuitGame();
-			Do("call MenuGameModes.Play Normal", "wait 1");
+			Do("call MenuResults.Restart", "wait 1");
 			Assert.DoesNotContain("[ad]", Output.ToString());
 			QuitGame();
-			Do("call MenuGameModes.Play Normal", "wait 1");
+			Do("call MenuResults.Restart", "wait 1");
 			// The fifth game must watch an ad first.
 			Assert.Contains("[ad] rewarded video 'gamestart'", Output.ToString());
 			Assert.Equal(5, Find<Game>().SessionGameCount);

@@ -17,7 +17,7 @@ namespace Tests
 		[Fact]
 		public void ResultsCountUpAndTagTheScore()
 		{
-			LaunchPlayed(3, d => { d.GameModeStates[0].ScoreSum = 30; d.GameModeStates[0].LifetimeHighScore = 1; });
+			LaunchPlayed(3, d => { d.GameModeStates[0].ScoreSum = 30; d.GameModeStates[0].LifetimeHighScore = 1; d.LastRateGameCount = 3; });
 			PlayAGameScoringTwo();
 			Do("wait 2");
 			string screen = Screen();

@@ -15,7 +15,7 @@ namespace Tests
 		public void PauseHelpAndBackKeyOverTheGame()
 		{
 			LaunchPlayed();
-			Do("call MenuGameModes.Play Normal", "wait 1", "call GameHud.GoToPause", "wait 0.5");
+			Do("call MenuMain.ClickPlayButton", "wait 1", "call MenuGameModes.Play Normal", "wait 1", "call GameHud.GoToPause", "wait 0.5");
 			Assert.Contains("popup: PopupPause", Screen());
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Same(AudioManager.Instance.PauseSnapshot, AudioManager.Instance.Snapshot);

@@ -72,7 +72,7 @@ namespace Tests
 		{
 			LaunchPlayed(3, d => d.GameModeStates.Add(new GameModeState { GameModeType = GameModeType.Extreme, AdGameCount = 1 }));
 			IronSource.ShowFails = true;
-			Do("call MenuGameModes.Play Extreme", "wait 1", "press Prompt2", "wait 1");
+			Do("call MenuMain.ClickPlayButton", "wait 1", "call MenuGameModes.Play Extreme", "wait 1", "press Prompt2", "wait 1");
 			Assert.Contains("_title: VIDEO UNAVAILABLE", Screen());
 			Assert.False(UIManager.IsBlocked);
 			Assert.Equal(0, Profile.AdsWatched);
