@@ -21,6 +21,7 @@ public class Game : MonoBehaviour
 	private float _startTime;
 	private bool _playing;
 	private bool _offering;
+	private bool _launching;
 
 	public int SessionGameCount { get; private set; }
 
@@ -31,6 +32,7 @@ public class Game : MonoBehaviour
 
 	private void OnEnable()
 	{
+		GameEvents.OnLauncherStart += OnLauncherStart;
 		GameEvents.OnLauncherOver += OnLauncherOver;
 		GameEvents.OnLauncherReady += OnLauncherReady;
 		GameEvents.OnGameSkip += OnGameSkip;
@@ -38,6 +40,7 @@ public class Game : MonoBehaviour
 
 	private void OnDisable()
 	{
+		GameEvents.OnLauncherStart -= OnLauncherStart;
 		GameEvents.OnLauncherOver -= OnLauncherOver;
 		GameEvents.OnLauncherReady -= OnLauncherReady;
 		GameEvents.OnGameSkip -= OnGameSkip;
@@ -115,18 +118,29 @@ public class Game : MonoBehaviour
 
 	/// <summary>
 	/// Laps below zero end a round in modes that count laps; they are checked each frame because
-	/// laps run down while the launcher circles.
+	/// laps run down while the launcher circles. The back key hides the keep-playing offer without
+	/// its refuse action, which refuses it all the same.
 	/// </summary>
 	private void Update()
 	{
-		if (_playing && !_offering && !_gc.Endless && _progressMonitor.Laps < 0)
+		if (_offering && !FlowManager.Instance.IsCurrentPopup(FlowManager.Instance.PopupTimedPrompt))
+		{
+			GameOver();
+		}
+		else if (_playing && !_offering && !_gc.Endless && _progressMonitor.Laps < 0)
 		{
 			RoundLost();
 		}
 	}
 
+	private void OnLauncherStart()
+	{
+		_launching = true;
+	}
+
 	private void OnLauncherOver()
 	{
+		_launching = false;
 		if (!_playing)
 		{
 			return;
@@ -236,6 +250,18 @@ public class Game : MonoBehaviour
 
 		_offering = false;
 		UpdateGameInProgress(true);
+
+		// The border empties slot by slot; the save holds it consumed already, so a game closed
+		// meanwhile resumes without it.
+		int consume = _gc.GameModeData.KeepPlayingBorderConsume;
+		for (int i = 0; i < _grid.Slots.Length && consume > 0; i++)
+		{
+			if (_grid.Slots[i].IsBorder(consume - 1))
+			{
+				Profile.Instance.Data.GameInProgress.GridBallDataIdx[i] = -1;
+			}
+		}
+		Profile.Instance.SaveLocal();
 	}
 
 	private void GameOver()
@@ -281,19 +307,24 @@ public class Game : MonoBehaviour
 			LiveBalancingManager.Instance.Data.XPData.GetLevel(pd.XP));
 		DRAVETIA.CytaTo.Instance.RecordEvent("gameOver", _gc.GameStats.ToDictionary());
 
-		_grid.Cleanup();
-		_launcher.Cleanup();
-
 		StartCoroutine(ResultsCR(gr));
 	}
 
 	/// <summary>
 	/// Waits a frame, so a popup closing as the game ends (quit from pause) does not take the results'
-	/// own popups with it.
+	/// own popups with it, and until a launch that the end cut short (a merge) is over, so the board
+	/// is cleaned only once the launcher is done with its balls.
 	/// </summary>
 	private IEnumerator ResultsCR(GameResults gr)
 	{
-		yield return null;
+		do
+		{
+			yield return null;
+		}
+		while (_launching);
+
+		_grid.Cleanup();
+		_launcher.Cleanup();
 
 		FlowManager.Instance.MenuResults.Setup(_gc, gr);
 		FlowManager.Instance.SwitchMenu(FlowManager.Instance.MenuResults);
