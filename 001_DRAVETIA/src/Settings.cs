@@ -6,7 +6,8 @@ using UnityEngine;
 namespace DRAVETIA
 {
 	/// <summary>
-	/// The values set here apply until the remote settings load and replace them.
+	/// The values set here are the defaults: the settings fetched last time replace them from the SDK's
+	/// start, and the fresh remote settings once they load.
 	/// </summary>
 	public class Settings
 	{

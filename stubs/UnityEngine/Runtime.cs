@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static float unscaledTime => (float)_unscaledTime;
 		internal static float realtimeSinceStartup => (float)_unscaledTime;
 		public static float deltaTime { get; private set; } = EngineHost.FrameTime;
-		public static float unscaledDeltaTime { get; private set; } = EngineHost.FrameTime;
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
@@ -19,7 +18,6 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			_unscaledTime += dt;
 			_time += (double)dt * timeScale;
@@ -27,7 +25,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			_time = _unscaledTime = 0; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f;
-			deltaTime = unscaledDeltaTime = EngineHost.FrameTime;
+			deltaTime = EngineHost.FrameTime;
 		}
 	}
 

@@ -37,6 +37,7 @@ namespace Tests
 			IronSource.VideoAvailable = true;
 			IronSource.ShowFails = false;
 			OneSignal.UserAcceptsPush = false;
+			UnityEngine.Purchasing.StandardPurchasingModule.Instance().PayNextPurchase = false;
 		}
 
 		public void Dispose()

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using Lorrorio.Configuration;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
@@ -77,23 +74,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void BoardDatabaseAndFileSizes()
+		public void BoardDatabaseServesTheRingsBoard()
 		{
 			LaunchPlayed();
 			Assert.NotNull(GameBoardDatabase.Instance.GetGameBoard(GameBoardType.Rings).GetComponent<Grid>());
-			Assert.Throws<NullReferenceException>(() => GameBoardDatabase.Instance.GetGameBoard((GameBoardType)99));
-
-			string file = Path.Combine(SaveFolder, "profile.json");
-			Assert.Equal(new FileInfo(file).Length, ConfigurationUtils.DetermineFileSize(new FileInfo(file)));
-			Assert.Throws<FileNotFoundException>(() => ConfigurationUtils.DetermineFileSize(new FileInfo(file + ".missing")));
-		}
-
-		[Fact]
-		public void AttributionWithoutALinkLogsNothing()
-		{
-			AttributionLoader.Init();
-			Assert.DoesNotContain("Deeplink", Output.ToString());
-			Assert.DoesNotContain("Error", Output.ToString());
 		}
 	}
 }

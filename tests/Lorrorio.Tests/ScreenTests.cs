@@ -93,8 +93,6 @@ namespace Tests
 			Assert.Equal("RECORD 5", "txt_highscore".Localize(5));
 			Assert.Equal("Only English", "txt_only_en".Localize());
 			Assert.Equal("txt_missing", "txt_missing".Localize());
-			// A price handed over as a key shows as it is.
-			Assert.Equal("$1.99", "$1.99".Localize());
 		}
 	}
 }

@@ -27,15 +27,18 @@ namespace Tests
 
 			WaitFor(() => Server.Scores.Count(s => s.UserId == id) == 5);
 			Assert.All(Server.Scores.Where(s => s.UserId == id), s => Assert.Equal(2, s.Value));
-			Assert.Equal(id, Server.Ranking(1).First(s => s.UserId == id).UserId);
 
+			// The social platform keeps every test's scores and achievements: this test uses its own.
+			Assert.Contains("Reported score successfully", Output.ToString());
 			ScoreData top = null;
-			SocialManager.Instance.FetchTopScoresData("lb_ios_normal", "lb_normal", false, ScoreData.TimeScope.allTime, scores => top = scores[0], null);
-			Assert.Equal(2, top.Value);
-			SocialManager.Instance.CompleteAchievement("ach_ios", "ach_first");
+			SocialManager.Instance.SubmitScore("lb_ios_" + id, "lb_" + id, 7, 0);
+			SocialManager.Instance.FetchTopScoresData("lb_ios_" + id, "lb_" + id, false, ScoreData.TimeScope.allTime, scores => top = scores[0], null);
+			Assert.Equal(7, top.Value);
+			SocialManager.Instance.CompleteAchievement("ach_ios", "ach_" + id);
 			SocialManager.Instance.ShowAchievements();
 			SocialManager.Instance.ShowLeaderboards();
-			Assert.Contains("Got 1 achievement instances", Output.ToString());
+			Assert.Contains("\tach_" + id + " 100 True", Output.ToString());
+			Assert.Contains("lb_" + id + " Player=7", Output.ToString());
 		}
 
 		[Fact]

@@ -42,11 +42,9 @@ public enum CountryCode {
 
 public class CultureDefinition {
 	public LanguageCode Language { get; }
-	public CountryCode Country { get; }
 
 	public CultureDefinition(LanguageCode language, CountryCode country) {
 		Language = language;
-		Country = country;
 	}
 }
 }
