@@ -150,6 +150,7 @@ public class Ball : MonoBehaviour
             yield return null;
 
         Setup( newData );
+        Animating = true;
 
         if ( vfx != null )
         {

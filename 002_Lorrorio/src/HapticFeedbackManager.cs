@@ -8,13 +8,15 @@ public class HapticFeedbackManager
     {
 #if UNITY_ANDROID
 		_impl = new AndroidHapticFeedbackImp();
+#elif UNITY_IOS
+		_impl = new IOSHapticFeedbackImpl();
 #endif
 
-		_impl.Init();
+		_impl?.Init();
     }
 
 	public void Trigger(HapticFeedbackType type)
 	{
-		_impl.Trigger(type);
+		_impl?.Trigger(type);
 	}
 }

@@ -140,9 +140,9 @@ public class InventoryItemDescription : MonoBehaviour
     {
         if (SingletonBehaviour<Profile>.Instance.Data.Wallet.CanAfford(_itemData.GetUpgradePrice()))
         {
+            SingletonBehaviour<Profile>.Instance.Data.Wallet.Spend(_itemData.GetUpgradePrice());
             _itemData.Status.lvl++;
             SingletonBehaviour<Profile>.Instance.Data.Inventory.Add(_itemData.Status, _itemData.IsConsumable);
-            SingletonBehaviour<Profile>.Instance.Data.Wallet.Spend(_itemData.GetUpgradePrice());
             Set(_itemData, _isEquipped);
             // The slot is redrawn as well, so its level badge matches the panel.
             _inv.slots[_itemData.Status.slot].Set(_itemData);

@@ -21,7 +21,7 @@ public class Inventory
         var match = Items.Find(x => x.id == itemStatus.id);
         if (match != null)
         {
-            match = itemStatus;
+            Items[Items.IndexOf(match)] = itemStatus;
         }
         else
         {

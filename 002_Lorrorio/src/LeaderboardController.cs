@@ -166,6 +166,7 @@ public class LeaderboardController : MonoBehaviour
         {
             Destroy(t.gameObject);
         }
+        root.DetachChildren();
     }
 
     public void ScrollReposition(float entryPos, int totalEntryCount)

@@ -178,6 +178,10 @@ public class LeaderboardEventController : MonoBehaviour
         {
             activeEventObjects[i].SetActive(isEnabled);
         }
+        for (int i = 0; i < finishedEventObjects.Length; i++)
+        {
+            finishedEventObjects[i].SetActive(!isEnabled);
+        }
     }
 
     /// <summary>

@@ -137,8 +137,6 @@ public class MenuResultsMainEvent : Menu
 	
 	protected override void OnShown()
 	{
-		_animating = false;
-
 		// Rate prompt wins over the missions popup; both never show on the same results screen.
 		if(!pData.isRatedGame() && pData.TotalGameCount >= lbData.RateMinGames &&
 		   (pData.LastRateGameCount == 0 || pData.TotalGameCount - pData.LastRateGameCount >= lbData.RateGameInterval))

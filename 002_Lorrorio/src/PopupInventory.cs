@@ -106,7 +106,7 @@ public class PopupInventory : Menu
 
                     var slotIndex = AvailableStashSlot();
 
-                    if (_persistantList[i].slot < slots.Count && slotIndex >= 0)
+                    if (slotIndex >= 0)
                     {
                         slots[slotIndex].Set(data);
                     }

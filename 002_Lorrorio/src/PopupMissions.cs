@@ -71,6 +71,7 @@ public class PopupMissions : Popup
 
         if (manager.HasErrors)
         {
+            SetLoadingAnimation(false);
             _popupError.SetActive(true);
         }
         else
@@ -112,12 +113,8 @@ public class PopupMissions : Popup
             _timeLeft.text = "txt_missions_resets".Localize().ToUpper() + "  " + "txt_time_hours".Localize((int) time.Hours).ToUpper() + " " + "txt_time_minutes".Localize((int) time.Minutes).ToUpper();
         }
 
-        // Destroy takes effect at frame end, so children removed just before may still be counted
-        // here.
-        if (root.childCount == 0)
-        {
-            _popupNoMissions.SetActive(true);
-        }
+        // DestroyEntries detaches the old rows, so only the new entries are counted here.
+        _popupNoMissions.SetActive(root.childCount == 0);
     }
 
     private void DestroyEntries()
@@ -126,6 +123,7 @@ public class PopupMissions : Popup
         {
             Destroy(child.gameObject);
         }
+        root.DetachChildren();
     }
 
     private void SetLoadingAnimation(bool isLoading)

@@ -60,10 +60,8 @@ public class PopupPersonalOffers : Popup
 
         if (OffersManager.Instance.HasErrors || !PurchaseManager.Instance.IsInitialized())
         {
-            // yield return null only pauses one frame; the popup is still revealed and ShowItem
-            // runs afterwards.
             FlowManager.Instance.HidePopup();
-            yield return null;
+            yield break;
         }
 
         _loadingImage.SetActive(false);

@@ -120,17 +120,16 @@ public class PopupStore : Popup
     {
         var counter = 0;
 
+        // Entries are placed down from the template's position, one template height apart.
+        RectTransform initialRect = Prefab_IAP.GetComponent<RectTransform>();
+
+        float height = initialRect.rect.height;
+
+        Vector3 pos = initialRect.localPosition;
+
         foreach (var offerData in OffersManager.Instance.StoreOffers)
         {
-            // Each entry reads the template's rect, so pos restarts from the template every
-            // iteration.
-            RectTransform initialRect = Prefab_IAP.GetComponent<RectTransform>();
-
-            float height = initialRect.rect.height;
-
-            Vector3 pos = initialRect.localPosition;
-
-            contentRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height * height);
+            contentRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height * (counter + 1));
 
             var IAPObject = Instantiate(Prefab_IAP.gameObject);
             // Parenting with worldPositionStays false keeps the template's local layout values.

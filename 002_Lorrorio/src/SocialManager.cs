@@ -78,11 +78,15 @@ public class AndroidSocialImp : ISocialImp
             _scoresOnSuccess = onSuccess;
             _scoresOnFail = onFail;
 
-            UnityEngine.Social.LoadScores(id, (UnityEngine.SocialPlatforms.IScore[] scores) =>
+            UnityEngine.SocialPlatforms.ILeaderboard leaderboard = UnityEngine.Social.CreateLeaderboard();
+            leaderboard.id = id;
+            leaderboard.userScope = friendsOnly ? UnityEngine.SocialPlatforms.UserScope.FriendsOnly : UnityEngine.SocialPlatforms.UserScope.Global;
+            leaderboard.timeScope = GetTimeScope(timeScope);
+            leaderboard.LoadScores((bool success) =>
             {
-                if (scores.Length > 0)
+                if (leaderboard.scores.Length > 0)
                 {
-                    OnScoresLoaded(scores);
+                    OnScoresLoaded(leaderboard.scores);
                 }
                 else
                 {
@@ -312,11 +316,15 @@ public class UnitySocialImp : ISocialImp
             _scoresOnSuccess = onSuccess;
             _scoresOnFail = onFail;
 
-            UnityEngine.Social.LoadScores(id, (UnityEngine.SocialPlatforms.IScore[] scores) =>
+            UnityEngine.SocialPlatforms.ILeaderboard leaderboard = UnityEngine.Social.CreateLeaderboard();
+            leaderboard.id = id;
+            leaderboard.userScope = friendsOnly ? UnityEngine.SocialPlatforms.UserScope.FriendsOnly : UnityEngine.SocialPlatforms.UserScope.Global;
+            leaderboard.timeScope = GetTimeScope(timeScope);
+            leaderboard.LoadScores((bool success) =>
             {
-                if (scores.Length > 0)
+                if (leaderboard.scores.Length > 0)
                 {
-                    OnScoresLoaded(scores);
+                    OnScoresLoaded(leaderboard.scores);
                 }
                 else
                 {

@@ -1,4 +1,5 @@
-// Stand-in for Google Play Games: a signed-in local "Player" whose scores and achievements are kept in memory.
+// Stand-in for Google Play Games: a signed-in local "Player" (with no friends) whose scores and achievements are
+// kept in memory; a leaderboard ranks each player's best score within its time scope.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,6 +37,24 @@ namespace GooglePlayGames
 			public string formattedValue => value.ToString();
 			public string userID { get; set; }
 			public int rank { get; set; }
+			public DateTime date { get; set; }
+		}
+
+		private class Leaderboard : ILeaderboard
+		{
+			public PlayGamesPlatform Platform;
+			public string id { get; set; }
+			public UserScope userScope { get; set; }
+			public TimeScope timeScope { get; set; }
+			public IScore[] scores { get; private set; } = new IScore[0];
+
+			public void LoadScores(Action<bool> callback)
+			{
+				DateTime since = timeScope == TimeScope.Today ? DateTime.Today : timeScope == TimeScope.Week ? DateTime.Now.AddDays(-7) : DateTime.MinValue;
+				scores = Platform._localUser.authenticated && Platform._boards.TryGetValue(id, out var reports)
+					? Best(reports.Where(s => s.date >= since && (userScope == UserScope.Global || s.userID == Platform._localUser.id))) : new Score[0];
+				callback?.Invoke(Platform._localUser.authenticated);
+			}
 		}
 
 		private class Achievement : IAchievement
@@ -49,8 +68,8 @@ namespace GooglePlayGames
 		private static PlayGamesPlatform _instance;
 
 		private readonly LocalUser _localUser;
-		// Each player's best score, per leaderboard.
-		private readonly Dictionary<string, Dictionary<string, Score>> _boards = new Dictionary<string, Dictionary<string, Score>>();
+		// Every score reported, per leaderboard.
+		private readonly Dictionary<string, List<Score>> _boards = new Dictionary<string, List<Score>>();
 		private readonly Dictionary<string, Achievement> _achievements = new Dictionary<string, Achievement>();
 
 		private PlayGamesPlatform() { _localUser = new LocalUser { Platform = this }; }
@@ -77,20 +96,17 @@ namespace GooglePlayGames
 		{
 			if (!_localUser.authenticated) { callback?.Invoke(false); return; }
 			if (!_boards.TryGetValue(board, out var scores))
-				_boards[board] = scores = new Dictionary<string, Score>();
-			if (!scores.TryGetValue(_localUser.id, out var best) || score > best.value)
-				scores[_localUser.id] = new Score { value = score, userID = _localUser.id };
+				_boards[board] = scores = new List<Score>();
+			scores.Add(new Score { value = score, userID = _localUser.id, date = DateTime.Now });
 			callback?.Invoke(true);
 		}
 
-		public void LoadScores(string leaderboardID, Action<IScore[]> callback)
-		{
-			var ranked = _localUser.authenticated && _boards.TryGetValue(leaderboardID, out var scores)
-				? scores.Values.OrderByDescending(s => s.value).ToArray() : new Score[0];
-			for (int i = 0; i < ranked.Length; i++)
-				ranked[i].rank = i + 1;
-			callback?.Invoke(ranked);
-		}
+		public ILeaderboard CreateLeaderboard() => new Leaderboard { Platform = this };
+
+		// Each player's best score, highest first, with its rank.
+		private static Score[] Best(IEnumerable<Score> reports) => reports.GroupBy(s => s.userID)
+			.Select(g => g.OrderByDescending(s => s.value).First()).OrderByDescending(s => s.value)
+			.Select((s, i) => new Score { value = s.value, userID = s.userID, rank = i + 1 }).ToArray();
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
@@ -110,7 +126,7 @@ namespace GooglePlayGames
 		public void ShowLeaderboardUI()
 		{
 			Console.WriteLine("[play games] leaderboards: " + string.Join(", ",
-				_boards.Select(b => b.Key + " " + string.Join(" ", b.Value.Values.OrderByDescending(s => s.value).Select(s => s.userID + "=" + s.value)))));
+				_boards.Select(b => b.Key + " " + string.Join(" ", Best(b.Value).Select(s => s.userID + "=" + s.value)))));
 		}
 	}
 }

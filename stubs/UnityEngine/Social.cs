@@ -29,11 +29,22 @@ namespace UnityEngine.SocialPlatforms
 
 	public enum TimeScope { Today, Week, AllTime }
 
+	public enum UserScope { Global, FriendsOnly }
+
+	public interface ILeaderboard
+	{
+		string id { get; set; }
+		UserScope userScope { get; set; }
+		TimeScope timeScope { get; set; }
+		IScore[] scores { get; }
+		void LoadScores(Action<bool> callback);
+	}
+
 	public interface ISocialPlatform
 	{
 		ILocalUser localUser { get; }
 		void ReportScore(long score, string board, Action<bool> callback);
-		void LoadScores(string leaderboardID, Action<IScore[]> callback);
+		ILeaderboard CreateLeaderboard();
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
 		void LoadAchievements(Action<IAchievement[]> callback);
 		void ShowLeaderboardUI();
@@ -47,7 +58,7 @@ namespace UnityEngine
 		public static ISocialPlatform Active { get; set; }
 		public static ILocalUser localUser => Active.localUser;
 		public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
-		public static void LoadScores(string leaderboardID, Action<IScore[]> callback) => Active.LoadScores(leaderboardID, callback);
+		public static ILeaderboard CreateLeaderboard() => Active.CreateLeaderboard();
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => Active.ReportProgress(achievementID, progress, callback);
 		public static void LoadAchievements(Action<IAchievement[]> callback) => Active.LoadAchievements(callback);
 		public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();

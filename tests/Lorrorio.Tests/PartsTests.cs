@@ -74,6 +74,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void InventoryAddReplacesTheItemWithTheSameId()
+		{
+			Inventory inventory = new Inventory();
+			inventory.Add(new ItemStatus { id = 3, lvl = 0 });
+			inventory.Add(new ItemStatus { id = 3, lvl = 1 });
+			Assert.Equal(1, Assert.Single(inventory.Items).lvl);
+		}
+
+		[Fact]
 		public void BoardDatabaseServesTheRingsBoard()
 		{
 			LaunchPlayed();

@@ -27,6 +27,12 @@ namespace Lorrorio.RenmeFen
 			{
 				float pitch = UnityEngine.Random.Range(_minPitch, _maxPitch);
 
+				// A looping sound played again stops the source it still holds first.
+				if (_loop)
+				{
+					Stop();
+				}
+
 				_sourceUsed = SFXPlayer.Instance.Play(clip, pitch, _loop, _game, _voice);
 
 				SetVolume01(volume01);
@@ -42,6 +48,7 @@ namespace Lorrorio.RenmeFen
 				// Resets the source volume to 1 so the pooled source does not carry this volume
 				// into its next use.
 				SetVolume01(1f);
+				_sourceUsed = null;
 			}
 		}
 

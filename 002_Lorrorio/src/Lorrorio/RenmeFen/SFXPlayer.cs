@@ -64,6 +64,7 @@ public class SFXPlayer : IndestructibleSingletonBehaviour<SFXPlayer> {
 			result.outputAudioMixerGroup = inGame ? _gameGroup : _menuGroup;
 			result.clip = clip;
 			result.pitch = pitch;
+			result.volume = 1f;
 			result.Play();
 
 			if (isVoice) {
