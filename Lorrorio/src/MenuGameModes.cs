@@ -298,19 +298,19 @@ public class MenuGameModes : Menu
 			return;
 		}
 
-		bool wantToSetResumed = gc.GameModeData.Endless;
+		bool endless = gc.GameModeData.Endless;
 		// A saved game is resumed only when its endless flag matches the chosen mode; otherwise a
 		// new game starts and overwrites it.
-		bool resumed = gip.Valid && gip.Endless == wantToSetResumed;
+		bool resumed = gip.Valid && gip.Endless == endless;
 
 		gc.Resumed = resumed;
-		gc.Endless = resumed ? gip.Endless : wantToSetResumed;
+		gc.Endless = resumed ? gip.Endless : endless;
 		gc.UsedKeepPlaying = resumed ? gip.UsedKeepPlaying : false;
 		gc.UsedKeepPlayingAmount = resumed ? gip.UsedKeepPlayingAmount : 0;
 		gc.Score = resumed ? gip.Score : 0;
 		// New endless games start with 99 laps, others with the start laps of the player's XP
 		// level; bonus laps add on in both cases, e.g. 5 start laps plus 2 bonus gives 7.
-		gc.Laps = resumed ? gip.Laps : (wantToSetResumed ? 99 : lbd.XPData.GetXPLevelData(pData.XP).StartLaps) + extraLaps;
+		gc.Laps = resumed ? gip.Laps : (endless ? 99 : lbd.XPData.GetXPLevelData(pData.XP).StartLaps) + extraLaps;
 		gc.Multiplier = resumed ? gip.Multiplier : 1;
 		gc.MultiplierTimer = resumed ? gip.MultiplierTimer : 0;
 
@@ -354,7 +354,7 @@ public class MenuGameModes : Menu
 		// The save is marked valid with this mode's endless flag before the game starts, so a quit
 		// mid-game can resume it.
 		gip.Valid = true;
-		gip.Endless = wantToSetResumed;
+		gip.Endless = endless;
 
 		// The skip flag is used up by one game start.
 		FlowManager.Instance.MenuMain.SkipGameStartAd = false;

@@ -111,9 +111,9 @@ public class MenuMain : Menu
 		// The offer needs SessionMinimumPopupIAP sessions and then comes every
 		// SessionFrequencyPopupIAP-th session (every session when that is 0), e.g. every 3rd:
 		// sessions 3, 6, 9.
-		bool mod = Profile.Instance.Data.SessionCount >= LiveBalancingManager.Instance.Data.AdsData.SessionMinimumPopupIAP;
-		bool bp = LiveBalancingManager.Instance.Data.AdsData.SessionFrequencyPopupIAP == 0 || Profile.Instance.Data.SessionCount % LiveBalancingManager.Instance.Data.AdsData.SessionFrequencyPopupIAP == 0;
-		if (!Profile.Instance.Data.RemovedAds && !_didShowOfferIAP && mod && bp )
+		bool minSessionsReached = Profile.Instance.Data.SessionCount >= LiveBalancingManager.Instance.Data.AdsData.SessionMinimumPopupIAP;
+		bool offerSession = LiveBalancingManager.Instance.Data.AdsData.SessionFrequencyPopupIAP == 0 || Profile.Instance.Data.SessionCount % LiveBalancingManager.Instance.Data.AdsData.SessionFrequencyPopupIAP == 0;
+		if (!Profile.Instance.Data.RemovedAds && !_didShowOfferIAP && minSessionsReached && offerSession )
 		{
 			// The flag is set before the coroutine, so the offer is tried once per menu instance.
 			_didShowOfferIAP = true;

@@ -177,15 +177,15 @@ public class MenuWinterEvent : Menu
 		var configData =
 			LeaderboardManager.Instance.GetConfigData(LeaderboardController.setting.configId, _eventFinished ? LeaderboardStatus.End : LeaderboardStatus.Live);
 
-		int tmpReward = 0;
+		int coinsTotal = 0;
 
 		// The prize pool is the sum of all coin rewards in the config.
 		for (int i = 0; i < configData.coinRewards.Count; i++)
 		{
-			tmpReward += configData.coinRewards[i];
+			coinsTotal += configData.coinRewards[i];
 		}
 
-		_prizePool.text = tmpReward.ToString();
+		_prizePool.text = coinsTotal.ToString();
 
 	}
 

@@ -21,11 +21,11 @@ public class PointsVFX : MonoBehaviour
     /// Takes an instance from the pool and frees it back once the spawn animation ends, so callers
     /// keep no reference.
     /// </summary>
-    public static PointsVFX Create(PointsVFX prefab, int points, Vector3 wordlPos)
+    public static PointsVFX Create(PointsVFX prefab, int points, Vector3 worldPos)
     {
         GameObject go = SingletonBehaviour<GamePool>.Instance.Get(prefab.gameObject, 4);
         return go.GetComponent<PointsVFX>()
-            .Setup(points, wordlPos);
+            .Setup(points, worldPos);
     }
 
     private PointsVFX Setup(int points, Vector3 worldPos)

@@ -78,7 +78,7 @@ public class PopupInventory : Menu
                     }
                 }
 
-                List<ItemStatus> _persistantList = new List<ItemStatus>();
+                List<ItemStatus> unplacedItems = new List<ItemStatus>();
 
                 for (int i = 0; i < SingletonBehaviour<Profile>.Instance.Data.Inventory.Items.Count; i++)
                 {
@@ -96,13 +96,13 @@ public class PopupInventory : Menu
                     }
                     else
                     {
-                        _persistantList.Add(item);
+                        unplacedItems.Add(item);
                     }
                 }
 
-                for (int i = 0; i < _persistantList.Count; i++)
+                for (int i = 0; i < unplacedItems.Count; i++)
                 {
-                    var data = SingletonBehaviour<LiveBalancingManager>.Instance.Data.GetItemData(_persistantList[i].id);
+                    var data = SingletonBehaviour<LiveBalancingManager>.Instance.Data.GetItemData(unplacedItems[i].id);
 
                     var slotIndex = AvailableStashSlot();
 

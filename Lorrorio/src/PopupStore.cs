@@ -31,7 +31,7 @@ public class PopupStore : Popup
     #endregion
 
     public Text PromoText;
-    long disconuntAmount;
+    long discountAmount;
 
     public GameObject PurchaseBlocker;
 
@@ -74,8 +74,8 @@ public class PopupStore : Popup
             }
             else
             {
-                disconuntAmount = DRAVETIA.Core.SingletonBehaviour<CytaTo>.Instance.Settings.Game.GetValueOrDefault("PromoNotificationDiscountAmount", 10L);
-                PromoText.text = "txt_special_offer_long".Localize(disconuntAmount);
+                discountAmount = DRAVETIA.Core.SingletonBehaviour<CytaTo>.Instance.Settings.Game.GetValueOrDefault("PromoNotificationDiscountAmount", 10L);
+                PromoText.text = "txt_special_offer_long".Localize(discountAmount);
             }
             isInit = true;
         }

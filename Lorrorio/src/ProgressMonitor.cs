@@ -22,7 +22,7 @@ public class ProgressMonitor : MonoBehaviour
     
     private int _score = 0;
 
-    public GameStats _gs { get; private set; }
+    public GameStats GameStats { get; private set; }
     
     public int Score
     {
@@ -108,7 +108,7 @@ public class ProgressMonitor : MonoBehaviour
         ProfileData pd = SingletonBehaviour<Profile>.Instance.Data;
 
         _gc = gc;
-        _gs = gc.GameStats;
+        GameStats = gc.GameStats;
 
         _endless = gc.Endless;
         _hud.SetEndless(_endless);
@@ -123,7 +123,7 @@ public class ProgressMonitor : MonoBehaviour
         // Set through the field so that loading saved laps fires no lap VFX or animator trigger.
         _laps = gc.Laps;
         _hud.SetLaps(_laps);
-        _gs.Laps.Start(_laps);
+        GameStats.Laps.Start(_laps);
 
         // The multiplier is never below 1.
         Multiplier = Mathf.Max(gc.Multiplier, 1);
@@ -166,7 +166,7 @@ public class ProgressMonitor : MonoBehaviour
     private void OnGameStart(GameConfig gc)
     {
         _gc = gc;
-        _gs = gc.GameStats;
+        GameStats = gc.GameStats;
         // A fresh game counts no laps and runs no timer until the first launch; a resumed one does
         // both at once.
         _updateLaps = gc.Resumed;
@@ -187,7 +187,7 @@ public class ProgressMonitor : MonoBehaviour
             {
                 int add = SingletonBehaviour<LiveBalancingManager>.Instance.Data.AdsData.KeepPlayingExtraLaps;
                 Laps += add;
-                _gs.Laps.Aggregate(add);
+                GameStats.Laps.Aggregate(add);
             }
         }
     }
@@ -230,7 +230,7 @@ public class ProgressMonitor : MonoBehaviour
                 // one back.
                 int add = clockwise ? -1 : 1;
                 Laps += add;
-                _gs.Laps.Aggregate(add);
+                GameStats.Laps.Aggregate(add);
 
                 if (clockwise && Laps <= _hapticFeedbackMaxLaps)
                 {
@@ -245,13 +245,13 @@ public class ProgressMonitor : MonoBehaviour
         GameModeData gmd = _gc.GameModeData;
         if (source.Ball != null)
         {
-            _gs.Balls.Aggregate(source.Ball.Data.Points);
+            GameStats.Balls.Aggregate(source.Ball.Data.Points);
             if (slots != null && source != null && gmd.IsMatch(slots.Count))
             {
                 MatchData md = gmd.GetMatchData(slots.Count);
                 BallData newBd = gmd.GetBallData(gmd.GetBallDataIdx(source.Ball.Data) + 1, false);
 
-                _gs.Balls.Created(newBd.Points);
+                GameStats.Balls.Created(newBd.Points);
                 // The matched balls other than the source score at the source ball's points, times
                 // the multiplier: three balls of 10 points at x2 give 2 * (2 * 10) = 40.
                 int points = Multiplier * ((slots.Count - 1) * source.Ball.Data.Points);
@@ -266,7 +266,7 @@ public class ProgressMonitor : MonoBehaviour
                 if (!_endless)
                 {
                     Laps += md.LapsAdded;
-                    _gs.Laps.Aggregate(md.LapsAdded);
+                    GameStats.Laps.Aggregate(md.LapsAdded);
                 }
 
                 // A chained match gives extra laps, except in endless mode, and always one more
@@ -276,11 +276,11 @@ public class ProgressMonitor : MonoBehaviour
                     if (!_endless)
                     {
                         Laps += gmd.ComboExtraLaps;
-                        _gs.Laps.Aggregate(gmd.ComboExtraLaps);
+                        GameStats.Laps.Aggregate(gmd.ComboExtraLaps);
                     }
 
                     Multiplier++;
-                    _gs.Combo.Aggregate(combo);
+                    GameStats.Combo.Aggregate(combo);
                 }
 
                 if (Multiplier > 1 && md.ResetMultiplier)
@@ -288,7 +288,7 @@ public class ProgressMonitor : MonoBehaviour
                     MultiplierTimer = gmd.MultiplierTime;
                 }
 
-                _gs.Merge.Aggregate(slots.Count);
+                GameStats.Merge.Aggregate(slots.Count);
             }
         }
     }
