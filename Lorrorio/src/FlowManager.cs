@@ -118,8 +118,8 @@ public class FlowManager : SingletonBehaviour<FlowManager>, IBlockerRequestor
 		// Transitions run only from code, and input is blocked while they play.
 		this._uiStateTransition.TriggerOnClick = false;
 		this._uiStateTransition.BlocksInput = true;
-		this._uiStateTransition.OnWillStart.AddListener(new UnityEngine.Events.UnityAction(this.OnTransitionWillStart));
-		this._uiStateTransition.OnCompleted.AddListener(new UnityEngine.Events.UnityAction(this.OnTransitionCompleted));
+		this._uiStateTransition.OnWillStart.AddListener(this.OnTransitionWillStart);
+		this._uiStateTransition.OnCompleted.AddListener(this.OnTransitionCompleted);
 		// Starts on the main menu, so the first SwitchMenu hides MenuMain before showing the new
 		// menu.
 		this._menu = this.MenuMain;

@@ -95,10 +95,9 @@ public class GameModeData {
 	/// call.
 	/// </summary>
 	public BallData GetNextBallData(List<WeightedValue<BallData>> bdWeights, BallData exception, int highestBallDataIdx) {
-		BallData[] availBds = _ballData;
 		bdWeights.Clear();
-		for (int i = 0; i < availBds.Length; i++) {
-			BallData bd = availBds[i];
+		for (int i = 0; i < _ballData.Length; i++) {
+			BallData bd = _ballData[i];
 			if (bd != null && bd != exception) {
 				// Mandatory balls are always candidates; the others only up to highestBallDataIdx.
 				// The exception ball is left out in both cases.
@@ -110,8 +109,8 @@ public class GameModeData {
 
 		// If every candidate was excluded, the first ball gets weight 1, even if it is the
 		// exception or null.
-		if (bdWeights.Count == 0 && availBds.Length>0) {
-			bdWeights.Add(WeightedValue.Create(1f, availBds[0]));
+		if (bdWeights.Count == 0 && _ballData.Length>0) {
+			bdWeights.Add(WeightedValue.Create(1f, _ballData[0]));
 		}
 
 		return WeightedValue.ChooseByWeight (bdWeights);

@@ -78,8 +78,6 @@ public class Grid : MonoBehaviour
         // empty slot.
         data.Clear();
 
-		LiveBalancingData lbd = SingletonBehaviour<LiveBalancingManager>.Instance.Data;
-
 		for (int i = 0; i < _slots.Length; i++)
 		{
 			Slot s = _slots[i];

@@ -19,11 +19,11 @@ public class LapsVFX_x2 : MonoBehaviour
     /// </summary>
     public void Setup(int laps)
     {
-        string _text = "txt_lapsplus".Localize(laps);
+        string text = "txt_lapsplus".Localize(laps);
         _showAnimName = "Anim_TextVFX_Show_x2";
         for (int i = 0; i < _texts.Length; i++)
         {
-            _texts[i].text = _text;
+            _texts[i].text = text;
         }
         _animation.Play(_showAnimName);
     }

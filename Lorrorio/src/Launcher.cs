@@ -132,8 +132,6 @@ public class Launcher : MonoBehaviour
     {
         SpawnBall();
 
-        LiveBalancingData lbd = SingletonBehaviour<LiveBalancingManager>.Instance.Data;
-
         List<Slot> sources = new List<Slot>();
 
         HighestBallDataIdx = 0;

@@ -81,7 +81,7 @@ public class LeaderboardManager : DRAVETIA.Core.IndestructibleSingletonBehaviour
                     AvailableLeaderboards[i].id = leaderboardConfig.Id;
                     AvailableLeaderboards[i].status = leaderboardConfig.Status;
 
-                    if(leaderboardConfig.Data != null && leaderboardConfig.Data != null) {
+                    if(leaderboardConfig.Data != null) {
                         // Without "gameModeType" data the field keeps its default value.
                         AvailableLeaderboards[i].gameModeType = ConvertGameModeType(leaderboardConfig.Data.GetValueOrDefault<string>("gameModeType"));
                     }

@@ -57,7 +57,7 @@ public class MenuLeaderboard : Menu
 		if (Profile.Instance.Data.SessionCount > 3 || Profile.Instance.Data.TotalGameCount >= minGameCount)
 		{
 			// The chance defaults to 80 and is passed on as an int.
-			long adChance = CytaTo.Instance.Settings.Game.GetValueOrDefault<long>("EndGameInterstitialChance", (long)80.0);
+			long adChance = CytaTo.Instance.Settings.Game.GetValueOrDefault<long>("EndGameInterstitialChance", 80L);
 			AdsManager.Instance.ShowInterstitial("Game_Screen", (int)adChance);
 		}
 

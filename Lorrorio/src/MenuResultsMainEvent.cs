@@ -232,9 +232,8 @@ public class MenuResultsMainEvent : Menu
 
 		string fbAppId = SingletonBehaviour<FacebookManager>.Instance.GetFacebookAppId();
 
-		string text = msg;
 		string subject = Application.productName;
-		NativeShare.Share(text, null, link, subject, "text/html", true, "Select sharing app", fbAppId);
+		NativeShare.Share(msg, null, link, subject, "text/html", true, "Select sharing app", fbAppId);
 		
 	}
 

@@ -137,9 +137,8 @@ public class PopupLastResult : Popup
 		
 		string fbAppId = SingletonBehaviour<FacebookManager>.Instance.GetFacebookAppId();
 
-		string text = msg;
 		string subject = Application.productName;
-		NativeShare.Share(text, null, link, subject, "text/html", true, "Select sharing app", fbAppId);
+		NativeShare.Share(msg, null, link, subject, "text/html", true, "Select sharing app", fbAppId);
 	}
 
 	public void ClaimReward()

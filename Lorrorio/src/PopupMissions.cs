@@ -110,7 +110,7 @@ public class PopupMissions : Popup
             TimeSpan time = TimeSpan.FromSeconds(manager.AvailableMissions[i].remainingTime);
             // The label is rewritten per entry, so the last unclaimed mission sets it. Hours
             // ignore whole days: 90000 seconds shows 1 hour 0 minutes.
-            _timeLeft.text = "txt_missions_resets".Localize().ToUpper() + "  " + "txt_time_hours".Localize((int) time.Hours).ToUpper() + " " + "txt_time_minutes".Localize((int) time.Minutes).ToUpper();
+            _timeLeft.text = "txt_missions_resets".Localize().ToUpper() + "  " + "txt_time_hours".Localize(time.Hours).ToUpper() + " " + "txt_time_minutes".Localize(time.Minutes).ToUpper();
         }
 
         // DestroyEntries detaches the old rows, so only the new entries are counted here.

@@ -270,6 +270,6 @@ public class GameModeState
 	{
 		// Divisor is at least 1, so zero games gives 0; e.g. ScoreSum 250 over 3 games rounds
 		// 83.33 to 83.
-		return UnityEngine.Mathf.RoundToInt((float)ScoreSum / (float)UnityEngine.Mathf.Max(GameCount, 1));
+		return UnityEngine.Mathf.RoundToInt((float)ScoreSum / UnityEngine.Mathf.Max(GameCount, 1));
 	}
 }

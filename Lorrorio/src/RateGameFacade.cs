@@ -1,5 +1,4 @@
 using Lorrorio.Core;
-using System;
 using UnityEngine;
 
 public static class RateGameFacade
@@ -11,8 +10,6 @@ public static class RateGameFacade
 
     private static void ShowRateGamePopup(string titleKey, string msgKey, string okKey, string laterKey, string neverKey)
     {
-        ProfileData pData = Profile.Instance.Data;
-
         PopupPrompt popup = FlowManager.Instance.PopupPrompt;
         PromptButton.PromptButtonData okButton = new PromptButton.PromptButtonData()
         {
@@ -43,7 +40,7 @@ public static class RateGameFacade
             }
         };
 
-        popup.Setup(titleKey, msgKey, new Action(FlowManager.Instance.HidePopup), new PromptButton.PromptButtonData[] { okButton, laterButton, neverButton });
+        popup.Setup(titleKey, msgKey, FlowManager.Instance.HidePopup, okButton, laterButton, neverButton);
         FlowManager.Instance.ShowPopup(popup);
     }
 

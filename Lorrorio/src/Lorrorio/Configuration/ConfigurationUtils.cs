@@ -11,8 +11,7 @@ namespace Lorrorio.Configuration
     /// </summary>
     public static long DetermineFileSize( FileInfo aFileInfo )
     {
-      long tmpSize = aFileInfo.Length;
-      return tmpSize;
+      return aFileInfo.Length;
     }
   }
 }

@@ -21,8 +21,7 @@ public class AdsManager : IndestructibleSingletonBehaviour<AdsManager> {
 	/// not read.
 	/// </summary>
 	public void Init(string iOSAppKey, string androidAppKey) {
-		string appKey = androidAppKey;
-		IronSource.Agent.init(appKey, IronSourceAdUnits.REWARDED_VIDEO);
+		IronSource.Agent.init(androidAppKey, IronSourceAdUnits.REWARDED_VIDEO);
 		IronSource.Agent.shouldTrackNetworkState(true);
 	}
 

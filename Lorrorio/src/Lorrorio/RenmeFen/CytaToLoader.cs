@@ -25,14 +25,14 @@ public static class CytaToLoader {
 		// is absent.
 		CytaTo.Instance.Settings.OnSettingsLoaded += () => {
 			bool openedGameModes =
-				((Dictionary<string, object>)CytaTo.Instance.Settings.Game).GetValueOrDefault("GameModesOpened", false);
+				CytaTo.Instance.Settings.Game.GetValueOrDefault("GameModesOpened", false);
 			if (!Profile.Instance.IsNew) {
 				LiveBalancingManager.Instance.Data.SetForceOpenGameModes(openedGameModes);
 				Profile.Instance.Data.RefreshGameModeLocking(openedGameModes);
 			}
 
 			LiveBalancingManager.Instance.Data.AdsData.KeepPlayingMaxRetries =
-				((Dictionary<string, object>)CytaTo.Instance.Settings.Game).GetValueOrDefault("KeepPlayingMaxRetries", 1);
+				CytaTo.Instance.Settings.Game.GetValueOrDefault("KeepPlayingMaxRetries", 1);
 		};
 
 		// Only non-debug device builds use the production environment; the editor and debug builds
