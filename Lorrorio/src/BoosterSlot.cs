@@ -13,7 +13,7 @@ public class BoosterSlot : MonoBehaviour
     private bool _canCast = true;
     private int _castCount;
     private int _boostAmount;
-    private bool _watingForOtherBoosters;
+    private bool _waitingForOtherBoosters;
     private BoosterData _data;
 
     private void OnEnable()
@@ -134,7 +134,7 @@ public class BoosterSlot : MonoBehaviour
     {
         if (type != _data.Type && !allowMultiCast && _castCount < _data.MaxGameCasts && _slotButton.interactable)
         {
-            _watingForOtherBoosters = true;
+            _waitingForOtherBoosters = true;
             _slotButton.interactable = false;
         }
     }
@@ -143,11 +143,11 @@ public class BoosterSlot : MonoBehaviour
     {
         if (type != _data.Type)
         {
-            if (_watingForOtherBoosters)
+            if (_waitingForOtherBoosters)
             {
                 // A slot that has used all its casts keeps its button disabled.
                 ResetItem(_castCount >= _data.MaxGameCasts);
-                _watingForOtherBoosters = false;
+                _waitingForOtherBoosters = false;
             }
             return;
         }
